@@ -1,0 +1,34 @@
+namespace Jalmevik.Space
+{
+    class xyz_locker
+    {
+        ~xyz_locker()
+        {
+            if (fs != null)
+            {
+                fs.Close();
+                fs.Dispose();
+                try
+                {
+                    System.IO.File.Delete(filepath);
+                }
+                catch { }
+            }
+        }
+
+        string filepath = null;
+        System.IO.FileStream fs = null;
+        public bool get_lock()
+        {
+            if (fs != null) return false;
+            filepath = Jalmevik.Space.NoName.ModuleFileName + ".lck";
+            try
+            {
+                fs = System.IO.File.Open(filepath, System.IO.FileMode.Create, System.IO.FileAccess.Write, System.IO.FileShare.None);
+                return true;
+            }
+            catch { }
+            return false;
+        }
+    }
+}
