@@ -1,13 +1,9 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
-using Sybase.PowerBuilder.DataWindow;
-using Jalmevik.Maxshop;
-using Jalmevik.Component;
 using System.Net.Sockets;
 using System.ServiceProcess;
 using System.Data.SqlClient;
-using Jalmevik.Forest.Functions;
 namespace Jalmevik.Forest
 {
     public partial class ExData_Function

@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Jalmevik.Global;
-using Maxshop;
+using Jalmevik.Data;
 
 namespace Jalmevik.Forest
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Data;
-using Jalmevik.Maxshop;
+using Jalmevik.Data;
 using Jalmevik;
 using g;
 

@@ -2,13 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using Jalmevik;
+using Jalmevik.FWS;
 
 namespace Jalmevik.Forest
 {
-    public class ExData_Function
+    public partial class ExData_Function
     {
-        public List<string> DataList;
-
         //创建需要下载数据的SQL语句
         public string DownloadDataSQL(HttpConnection cnntor, string corpid, string organ, string posid, string item, string lastdate, string nowdate)
         {

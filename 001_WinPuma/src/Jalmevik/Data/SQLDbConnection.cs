@@ -1,0 +1,409 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.Common;
+using System.Data.Odbc;
+using System.Data.SqlClient;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using g;
+using MySqlConnector;
+
+namespace Jalmevik.Data
+{
+    /// <summary>
+    /// 数据库连接: MariaDB/MySQL (MySqlConnector), SQL Server (SqlClient), 其余按 ODBC
+    /// </summary>
+    public class SQLDbConnection : AniceeDbConnectionBase, IForestConnection, IDisposable, ICloneable
+    {
+        public string DBMS { get; set; } = "MariaDB";
+        public string ConnectionType { get; set; } = string.Empty;
+        public string Driver { get; set; } = string.Empty;
+        public string OdbcDriver { get; set; } = string.Empty;
+        public string OleDBDriver { get; set; } = string.Empty;
+        public string ServerName { get; set; } = string.Empty;
+        public string ServerIP { get; set; } = string.Empty;
+        public string ServerPort { get; set; } = string.Empty;
+        public string Logid { get; set; } = string.Empty;
+        public string LogPass { get; set; } = string.Empty;
+        public string Database { get; set; } = string.Empty;
+        public string CorpID { get; set; } = string.Empty;
+
+        public DbConnection BaseConnection { get; private set; }
+        /// <summary>
+        /// Open 的结果: 0 成功, -1 失败
+        /// </summary>
+        public int status { get; private set; }
+        public string ErrorMessage { get; private set; } = string.Empty;
+        public string Errmsg { get { return ErrorMessage; } }
+        public Exception ex { get; private set; }
+        public int IsCompleted { get; private set; }
+
+        public bool IsConnected
+        {
+            get { return BaseConnection != null && BaseConnection.State == ConnectionState.Open; }
+        }
+
+        private bool IsMariaDB
+        {
+            get { return "MARIADB,MYSQL".Split(',').Contains(DBMS.ToUpper()); }
+        }
+
+        private bool IsSqlServer
+        {
+            get { return "MSS,MSSQL,SQLSERVER,SQL SERVER".Split(',').Contains(DBMS.ToUpper()); }
+        }
+
+        private string Host
+        {
+            get { return ServerIP != string.Empty ? ServerIP : ServerName; }
+        }
+
+        public string ConnectionString
+        {
+            get
+            {
+                if (IsMariaDB)
+                    return new MySqlConnectionStringBuilder
+                    {
+                        Server = Host,
+                        Port = ServerPort == string.Empty ? 3306u : uint.Parse(ServerPort),
+                        UserID = Logid,
+                        Password = LogPass,
+                        Database = Database,
+                        CharacterSet = "utf8mb4",
+                        SslMode = MySqlSslMode.None,
+                        AllowUserVariables = true,
+                        ConvertZeroDateTime = true,
+                        TreatTinyAsBoolean = false,
+                        GuidFormat = MySqlGuidFormat.None,
+                        DefaultCommandTimeout = 600,
+                        ConnectionTimeout = 10,
+                        Pooling = false,
+                    }.ConnectionString;
+                if (IsSqlServer)
+                    return new SqlConnectionStringBuilder
+                    {
+                        DataSource = Host + (ServerPort == string.Empty ? "" : "," + ServerPort),
+                        UserID = Logid,
+                        Password = LogPass,
+                        InitialCatalog = Database,
+                        ConnectTimeout = 10,
+                    }.ConnectionString;
+                return string.Format("Driver={{{0}}};Server={1};Port={2};Database={3};Uid={4};Pwd={5};",
+                    OdbcDriver != string.Empty ? OdbcDriver : Driver, Host, ServerPort, Database, Logid, LogPass);
+            }
+        }
+
+        public void Open()
+        {
+            Close();
+            try
+            {
+                if (IsMariaDB) BaseConnection = new MySqlConnection(ConnectionString);
+                else if (IsSqlServer) BaseConnection = new SqlConnection(ConnectionString);
+                else BaseConnection = new OdbcConnection(ConnectionString);
+                BaseConnection.Open();
+                status = 0;
+                Succeeded();
+            }
+            catch (Exception e)
+            {
+                status = -1;
+                Failed(e);
+                throw;
+            }
+        }
+
+        /// <summary>
+        /// 从 ini 的节读取连接: DBMS, ServerName, ServerPort, Logid, LogPass, Database
+        /// </summary>
+        public void Open(string as_ini, string as_section)
+        {
+            OptionCarry opt = new OptionCarry(as_ini);
+            DBMS = opt.GetString(as_section, "DBMS", DBMS);
+            ServerName = opt.GetString(as_section, "ServerName", ServerName);
+            ServerIP = opt.GetString(as_section, "ServerIP", ServerName);
+            ServerPort = opt.GetString(as_section, "ServerPort", ServerPort);
+            Logid = opt.GetString(as_section, "Logid", Logid);
+            LogPass = opt.GetString(as_section, "LogPass", LogPass);
+            Database = opt.GetString(as_section, "Database", Database);
+            CorpID = opt.GetString(as_section, "CorpID", CorpID);
+            Open();
+        }
+
+        public void Close()
+        {
+            BaseConnection?.Dispose();
+            BaseConnection = null;
+        }
+
+        public void Dispose()
+        {
+            Close();
+        }
+
+        /// <summary>
+        /// 同样设置的新连接(未打开)
+        /// </summary>
+        public object Clone()
+        {
+            SQLDbConnection conn = (SQLDbConnection)MemberwiseClone();
+            conn.BaseConnection = null;
+            conn.ex = null;
+            conn.ErrorMessage = string.Empty;
+            conn.IsCompleted = 0;
+            return conn;
+        }
+
+        private void Succeeded()
+        {
+            IsCompleted = 1;
+            ex = null;
+            ErrorMessage = string.Empty;
+        }
+
+        private void Failed(Exception e)
+        {
+            IsCompleted = -1;
+            ex = e;
+            ErrorMessage = e.Message;
+        }
+
+        private DbCommand Command(string as_sql, DbTransaction tran = null)
+        {
+            if (!IsConnected) Open();
+            DbCommand cmd = BaseConnection.CreateCommand();
+            cmd.CommandText = as_sql;
+            cmd.CommandTimeout = 600;
+            cmd.Transaction = tran;
+            return cmd;
+        }
+
+        private T Run<T>(Func<T> work)
+        {
+            try
+            {
+                T result = work();
+                Succeeded();
+                return result;
+            }
+            catch (Exception e)
+            {
+                Failed(e);
+                throw;
+            }
+        }
+
+        /// <summary>
+        /// 执行语句, args 依次绑定为 @p0, @p1 ...
+        /// </summary>
+        public int Execute(string as_sql, params object[] args)
+        {
+            return Run(() =>
+            {
+                using (DbCommand cmd = Command(as_sql))
+                {
+                    for (int i = 0; i < args.Length; i++)
+                    {
+                        DbParameter parm = cmd.CreateParameter();
+                        parm.ParameterName = "@p" + i;
+                        parm.Value = args[i] ?? DBNull.Value;
+                        cmd.Parameters.Add(parm);
+                    }
+                    return cmd.ExecuteNonQuery();
+                }
+            });
+        }
+
+        /// <summary>
+        /// 在一个事务中执行, 失败时回滚并抛出异常
+        /// </summary>
+        public void ExecuteTransaction(string as_sql)
+        {
+            Run(() =>
+            {
+                if (!IsConnected) Open();
+                using (DbTransaction tran = BaseConnection.BeginTransaction())
+                {
+                    try
+                    {
+                        using (DbCommand cmd = Command(as_sql, tran)) cmd.ExecuteNonQuery();
+                        tran.Commit();
+                    }
+                    catch
+                    {
+                        tran.Rollback();
+                        throw;
+                    }
+                }
+                return true;
+            });
+        }
+
+        /// <summary>
+        /// 在一个事务中执行, 失败时回滚, 返回 false 并记下 ex, ErrorMessage
+        /// </summary>
+        public bool ExecuteSQLTransaction(string as_sql)
+        {
+            try
+            {
+                ExecuteTransaction(as_sql);
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        public bool ExecuteSQL(string as_sql)
+        {
+            try
+            {
+                Execute(as_sql);
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        public override DbDataReader GetReader(string as_sql)
+        {
+            return Run(() => Command(as_sql).ExecuteReader());
+        }
+
+        public IDataReader GetTableReader(string as_sql)
+        {
+            return GetReader(as_sql);
+        }
+
+        public override bool Exists(string as_sql)
+        {
+            using (DbDataReader dr = GetReader(as_sql)) return dr.Read();
+        }
+
+        public bool ExistsTable(string as_tbname)
+        {
+            return ExistsObject(as_tbname, "U");
+        }
+
+        /// <summary>
+        /// 数据库对象是否存在: U 表, V 视图, P 过程, F 函数, 空为任意
+        /// </summary>
+        public bool ExistsObject(string as_name, string as_type)
+        {
+            string ls_name = as_name.Replace("'", "''");
+            string ls_sql;
+            if (!IsMariaDB)
+                ls_sql = string.Format("select 1 from sysobjects where name='{0}'" + (as_type == string.Empty ? "" : " and type='{1}'"), ls_name, as_type);
+            else
+                ls_sql = string.Format(@"select 1 from (
+                    select table_name as name,(case when table_type='VIEW' then 'V' else 'U' end) as type from information_schema.tables where table_schema=database()
+                    union all
+                    select routine_name,(case when routine_type='PROCEDURE' then 'P' else 'F' end) from information_schema.routines where routine_schema=database()
+                    ) o where lower(o.name)=lower('{0}')" + (as_type == string.Empty ? "" : " and o.type='{1}'"), ls_name, as_type);
+            return Exists(ls_sql);
+        }
+
+        public bool DBObjectExists(string as_name)
+        {
+            return ExistsObject(as_name, string.Empty);
+        }
+
+        private object Scalar(string as_sql)
+        {
+            using (DbDataReader dr = GetReader(as_sql))
+                return dr.Read() && dr.FieldCount > 0 ? dr.GetValue(0) : null;
+        }
+
+        public string GetString(string as_sql)
+        {
+            return xjson.to_text(Scalar(as_sql));
+        }
+
+        public int GetInt32(string as_sql)
+        {
+            return (int)GetDecimal(as_sql);
+        }
+
+        public long GetInt64(string as_sql)
+        {
+            return (long)GetDecimal(as_sql);
+        }
+
+        public decimal GetDecimal(string as_sql)
+        {
+            object value = Scalar(as_sql);
+            return value == null || value is DBNull ? 0m : Convert.ToDecimal(value, CultureInfo.InvariantCulture);
+        }
+
+        public string GetSQLResult(string as_sql)
+        {
+            try
+            {
+                StringBuilder sb = new StringBuilder();
+                using (DbDataReader dr = GetReader(as_sql))
+                    while (dr.Read())
+                    {
+                        if (sb.Length > 0) sb.Append("\r\n");
+                        sb.Append(string.Join("\t", Enumerable.Range(0, dr.FieldCount).Select(i => xjson.to_text(dr.GetValue(i)))));
+                    }
+                return sb.ToString();
+            }
+            catch (Exception)
+            {
+                return string.Empty;
+            }
+        }
+
+        public object GetSQLJSon(string as_sql)
+        {
+            try
+            {
+                List<xdic> rows = new List<xdic>();
+                using (DbDataReader dr = GetReader(as_sql))
+                    while (dr.Read())
+                    {
+                        xdic row = new xdic();
+                        for (int i = 0; i < dr.FieldCount; i++)
+                            row[dr.GetName(i)] = dr.IsDBNull(i) ? null : dr.GetValue(i);
+                        rows.Add(row);
+                    }
+                return rows;
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// 数据集写成 MariaDB 的 insert/replace 文件 as_file_N.sql, 每文件最多 al_count 行
+        /// </summary>
+        public List<string> BuildMariaDBInsertFile(IDataReader dr, string as_tbname, string as_file, string as_type, int al_count)
+        {
+            return ForestJson.BuildInsertFile(dr, as_tbname, as_type, string.Empty, string.Empty, as_file, al_count, false);
+        }
+
+        public List<string> SQLBuildMariaDBInsertFile(string as_sql, string as_tbname, string as_file, string as_type, int al_count, string as_exclude = "", string as_single = "NO")
+        {
+            try
+            {
+                string ls_tbname = as_tbname == string.Empty ? base_function.gf_get_sqltable(as_sql) : as_tbname;
+                return Run(() =>
+                {
+                    using (DbDataReader dr = GetReader(as_sql))
+                        return ForestJson.BuildInsertFile(dr, ls_tbname, as_type, string.Empty, as_exclude, as_file, al_count, as_single == "YES");
+                });
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+    }
+}

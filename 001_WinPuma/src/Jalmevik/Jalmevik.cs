@@ -1,0 +1,189 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
+using Jalmevik.FWS;
+
+namespace Jalmevik.Space
+{
+    public static class NoName
+    {
+        /// <summary>
+        /// 程序所在目录(无结尾分隔符)
+        /// </summary>
+        public static string ApplicationPath
+        {
+            get { return AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\', '/'); }
+        }
+
+        /// <summary>
+        /// 程序文件名(无扩展名)
+        /// </summary>
+        public static string ModuleFileName
+        {
+            get { return Path.GetFileNameWithoutExtension(System.Reflection.Assembly.GetEntryAssembly()?.Location ?? "WinPuma"); }
+        }
+    }
+}
+
+namespace Jalmevik.FWS
+{
+    public static class fencodings
+    {
+        /// <summary>
+        /// 文本文件的编码
+        /// </summary>
+        public static Encoding Default = new UTF8Encoding(false);
+
+        public static void init(Encoding encoding)
+        {
+            Default = encoding ?? new UTF8Encoding(false);
+        }
+    }
+}
+
+namespace System
+{
+    public static class MsgBox
+    {
+        public static string Caption = Application.ProductName;
+
+        public static void ShowError(string text)
+        {
+            MessageBox.Show(text, Caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
+
+        /// <summary>
+        /// 提示后自动关闭
+        /// </summary>
+        public static void ShowToast(string text, string title)
+        {
+            using (Form toast = new Form())
+            using (Timer timer = new Timer())
+            {
+                toast.Text = title == string.Empty ? Caption : title;
+                toast.FormBorderStyle = FormBorderStyle.FixedToolWindow;
+                toast.StartPosition = FormStartPosition.CenterScreen;
+                toast.Size = new Drawing.Size(300, 100);
+                toast.TopMost = true;
+                toast.Controls.Add(new Label { Text = text, Dock = DockStyle.Fill, TextAlign = Drawing.ContentAlignment.MiddleCenter });
+                timer.Interval = 3000;
+                timer.Tick += (sender, e) => toast.Close();
+                timer.Start();
+                toast.ShowDialog();
+            }
+        }
+    }
+}
+
+namespace Jalmevik
+{
+    public static class F
+    {
+        /// <summary>
+        /// 设置程序标题
+        /// </summary>
+        public static void Init(string as_title)
+        {
+            MsgBox.Caption = as_title;
+        }
+    }
+
+    public class WarningException : Exception
+    {
+        public WarningException(string message) : base(message) { }
+    }
+
+    public static class base_function
+    {
+        public static bool IsNumber(this string value)
+        {
+            decimal ldc_value;
+            return decimal.TryParse(value, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out ldc_value);
+        }
+
+        public static bool IsDateTime(this string value)
+        {
+            DateTime ldt_value;
+            return DateTime.TryParse(value, out ldt_value);
+        }
+
+        /// <summary>
+        /// 子串出现次数
+        /// </summary>
+        public static int gf_posdegree(this string value, string as_find)
+        {
+            int li_count = 0;
+            for (int li_pos = value.IndexOf(as_find); li_pos >= 0 && as_find.Length > 0; li_pos = value.IndexOf(as_find, li_pos + as_find.Length))
+                li_count++;
+            return li_count;
+        }
+
+        public static string right(this string value, int al_len)
+        {
+            return value.Length <= al_len ? value : value.Substring(value.Length - al_len);
+        }
+
+        /// <summary>
+        /// 读取文本文件(按 fencodings 编码, 有 BOM 时按 BOM)
+        /// </summary>
+        public static string ReadAllFormatText(string as_file)
+        {
+            return File.Exists(as_file) ? File.ReadAllText(as_file, fencodings.Default) : string.Empty;
+        }
+
+        public static string readFile(string as_file)
+        {
+            return ReadAllFormatText(as_file);
+        }
+
+        public static List<string> GetDirectoryFileList(string as_path, string as_pattern, SearchOption option)
+        {
+            if (!Directory.Exists(as_path)) return new List<string>();
+            return Directory.GetFiles(as_path, as_pattern, option).ToList();
+        }
+
+        public static string GenerateGUID()
+        {
+            return Guid.NewGuid().ToString().ToUpper();
+        }
+
+        static readonly Regex FromClause = new Regex(@"\bfrom\s+(.+?)(\s+(where|group\s+by|order\s+by|having|limit|union|(left|right|inner|cross)?\s*join)\b|;|$)",
+            RegexOptions.IgnoreCase | RegexOptions.Singleline);
+
+        /// <summary>
+        /// 取查询语句 from 后第 ai_index 个表名
+        /// </summary>
+        public static string gf_get_sqltable(string as_sql, int ai_index = 0)
+        {
+            Match match = FromClause.Match(as_sql);
+            if (!match.Success) return string.Empty;
+            string[] tables = match.Groups[1].Value.Split(',');
+            if (ai_index >= tables.Length) return string.Empty;
+            return tables[ai_index].Trim().Split(new char[] { ' ', '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries)[0];
+        }
+
+        static readonly Regex WhereTail = new Regex(@"\b(group\s+by|order\s+by|having|limit)\b", RegexOptions.IgnoreCase);
+
+        /// <summary>
+        /// 给查询语句追加条件: as_where 以 and/or 开头时接在原条件后, 否则作为 where 条件
+        /// </summary>
+        public static string gf_add_where(this string as_sql, string as_where)
+        {
+            string ls_where = as_where.Trim();
+            if (ls_where == string.Empty) return as_sql;
+            int li_from = as_sql.LastIndexOf(" from ", StringComparison.OrdinalIgnoreCase);
+            Match tail = WhereTail.Match(as_sql, Math.Max(li_from, 0));
+            int li_tail = tail.Success ? tail.Index : as_sql.TrimEnd().TrimEnd(';').Length;
+            string ls_head = as_sql.Substring(0, li_tail);
+            bool lb_haswhere = Regex.IsMatch(ls_head.Substring(Math.Max(li_from, 0)), @"\bwhere\b", RegexOptions.IgnoreCase);
+            bool lb_join = Regex.IsMatch(ls_where, @"^(and|or)\b", RegexOptions.IgnoreCase);
+            if (lb_join && !lb_haswhere) ls_where = "1=1 " + ls_where;
+            else if (!lb_join && lb_haswhere) ls_where = "and " + ls_where;
+            return ls_head.TrimEnd() + (lb_haswhere ? " " : " where ") + ls_where + " " + as_sql.Substring(li_tail);
+        }
+    }
+}

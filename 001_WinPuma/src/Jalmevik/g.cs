@@ -1,0 +1,118 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using Jalmevik.Space;
+using Newtonsoft.Json;
+
+namespace g
+{
+    /// <summary>
+    /// 数据行/参数字典(键不分大小写)
+    /// </summary>
+    public class xdic : Dictionary<string, object>
+    {
+        public xdic() : base(StringComparer.OrdinalIgnoreCase) { }
+
+        /// <summary>
+        /// new xdic(键1, 值1, 键2, 值2, ...)
+        /// </summary>
+        public xdic(params object[] as_pairs) : this()
+        {
+            for (int i = 0; i + 1 < as_pairs.Length; i += 2)
+                this[Convert.ToString(as_pairs[i])] = as_pairs[i + 1];
+        }
+
+        public new object this[string key]
+        {
+            get { object value; return TryGetValue(key, out value) ? value : null; }
+            set { base[key] = value; }
+        }
+
+        public string GetString(string key)
+        {
+            return xjson.to_text(this[key]);
+        }
+
+        public int GetInt32(string key)
+        {
+            return (int)GetDecimal(key);
+        }
+
+        public decimal GetDecimal(string key)
+        {
+            decimal ldc_value;
+            return decimal.TryParse(GetString(key), NumberStyles.Any, CultureInfo.InvariantCulture, out ldc_value) ? ldc_value : 0m;
+        }
+
+        public DateTime GetDateTime(string key)
+        {
+            object value = this[key];
+            if (value is DateTime) return (DateTime)value;
+            DateTime ldt_value;
+            return DateTime.TryParse(GetString(key), out ldt_value) ? ldt_value : DateTime.MinValue;
+        }
+    }
+
+    public static class xdic_ext
+    {
+        /// <summary>
+        /// 按路径 "a.b.c" 读取嵌套字典的值
+        /// </summary>
+        public static object query(xdic rs, string as_path)
+        {
+            object value = rs;
+            foreach (string key in as_path.Split('.'))
+            {
+                IDictionary dic = value as IDictionary;
+                if (dic == null || !dic.Contains(key)) return null;
+                value = dic[key];
+            }
+            return value;
+        }
+
+        public static string to_string(this List<xdic> rs)
+        {
+            return xjson.to_string(rs);
+        }
+    }
+
+    public static class xjson
+    {
+        public static string to_string(object value)
+        {
+            return JsonConvert.SerializeObject(value, new JsonSerializerSettings { DateFormatString = "yyyy-MM-dd HH:mm:ss" });
+        }
+
+        /// <summary>
+        /// 单个值的文本形式(日期 yyyy-MM-dd HH:mm:ss, 空值为空串)
+        /// </summary>
+        public static string to_text(object value)
+        {
+            if (value == null || value is DBNull) return string.Empty;
+            if (value is DateTime) return ((DateTime)value).ToString("yyyy-MM-dd HH:mm:ss");
+            if (value is IFormattable) return ((IFormattable)value).ToString(null, CultureInfo.InvariantCulture);
+            return value.ToString();
+        }
+    }
+
+    public static class xerr
+    {
+        /// <summary>
+        /// 异常写入 logs\error_yyyyMMdd.log
+        /// </summary>
+        public static void save_exception(Exception ex)
+        {
+            try
+            {
+                string ls_path = NoName.ApplicationPath + "\\logs";
+                if (!Directory.Exists(ls_path)) Directory.CreateDirectory(ls_path);
+                File.AppendAllText(ls_path + "\\error_" + DateTime.Now.ToString("yyyyMMdd") + ".log",
+                    DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " " + ex + "\r\n", Encoding.UTF8);
+            }
+            catch { }
+        }
+    }
+}

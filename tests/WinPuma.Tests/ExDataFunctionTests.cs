@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Jalmevik.Data;
+using Jalmevik.Forest;
+using Xunit;
+
+namespace WinPuma.Tests
+{
+    public class ExDataFunctionTests
+    {
+        // as PosPuma.CreateDbTable and Mis2Puma build the database
+        static void Build(SQLDbConnection db, string as_type)
+        {
+            var ex = new ExData_Function("PUMA");
+            foreach (string table in ex.DBTableList(as_type))
+                if (!db.DBObjectExists(table)) db.Execute(ex.TBCreateSQL(table));
+            foreach (DbTable table in ex.DBUpgradeSQL())
+            {
+                if (table.name == string.Empty) { db.Execute(table.CreateSQL); continue; }
+                if (db.Exists(table.name)) continue;
+                db.Execute(table.CreateSQL);
+            }
+            ExData_Function.UpgradeDatabase(db, ex.DBTableList(as_type).Select(t => t.ToLower()).ToList());
+        }
+
+        [Fact]
+        public void BuildsThePumaDatabaseAndEveryDataListQueryRunsOnIt()
+        {
+            using (var db = new TestDb("puma"))
+            {
+                Build(db.Conn, "PUMA");
+                var ex = new ExData_Function("PUMA");
+                foreach (string table in ex.DBTableList("PUMA"))
+                    Assert.True(db.Conn.DBObjectExists(table), table);
+                Assert.True(db.Conn.Exists("select 1 from information_schema.columns where table_schema=database() and table_name='vip_type' and column_name='birth_config'"));
+
+                // a query may fail only on a head office table that the shop's database does not have
+                var failed = new List<string>();
+                foreach (string table in ex.DataList)
+                {
+                    string sql = ex.MakeDataSQL("100001", "0101", "0101", table, "2000-01-01 00:00:00", "2030-01-01 00:00:00");
+                    if (sql == string.Empty || db.Conn.GetSQLJSon(sql) != null) continue;
+                    Match missing = Regex.Match(db.Conn.ErrorMessage, @"Table '[^.]+\.(\w+)' doesn't exist");
+                    if (!missing.Success || ex.TBCreateSQL(missing.Groups[1].Value) != string.Empty)
+                        failed.Add(table + ": " + db.Conn.ErrorMessage);
+                }
+                Assert.Empty(failed);
+            }
+        }
+
+        [Fact]
+        public void BuildsTheMaxposDatabaseAndUpgradesIt()
+        {
+            using (var db = new TestDb("maxpos"))
+            {
+                Build(db.Conn, "MAXPOS");
+                ExData_Function.ue_maxpos_database_upgrade(db.Conn);
+                Assert.Equal(3, db.Conn.GetInt64("select datetime_precision from information_schema.columns where table_schema=database() and table_name='salesitems' and column_name='selldate'"));
+                Assert.True(db.Conn.Exists("select 1 from information_schema.columns where table_schema=database() and table_name='salesitems' and column_name='QFLAG'"));
+            }
+        }
+
+        [Fact]
+        public void DataDelRemovesTheRowsItNames()
+        {
+            using (var db = new TestDb("datadel"))
+            {
+                var ex = new ExData_Function("PUMA");
+                foreach (string table in new[] { "comm_barcode", "d_datadel", "sh_tld", "pop_info" })
+                    db.Conn.Execute(ex.TBCreateSQL(table));
+                db.Conn.ExecuteTransaction(@"insert into comm_barcode(corpid,code,barcode) values('100001','C1','6900001'),('100001','C1','6900002');
+                    insert into d_datadel(id,corpid,tbname,code,depart,state,moditime,kd) values
+                        ('1','100001','comm_barcode','6900001','',1,'2024-05-01','d1'),
+                        ('2','100001','comm_barcode','6900002','',1,'2024-04-01','d2');");
+
+                string sql = ExData_Function.d_datadel(db.Conn, "2024-04-30 00:00:00").ToString();
+                db.Conn.ExecuteTransaction(sql);
+
+                Assert.Equal("6900002", db.Conn.GetSQLResult("select barcode from comm_barcode"));
+            }
+        }
+    }
+}
