@@ -1,7 +1,22 @@
 #!/usr/bin/env bash
-# Starts what WinPuma talks to on this machine: the local MariaDB (127.0.0.1:3306) holding the shop's
-# Puma database.
+# Starts what WinPuma talks to on this machine:
+# - the local MariaDB (127.0.0.1:3306): the shop's Puma database `puma` and the HQ's databases;
+# - the sample HQ (unpointx, db502276), loaded afresh;
+# - the HQ stand-in (stubs/HQServer) on 127.0.0.1 at WinPuma.ini [ServerConfig] Port.
 set -euo pipefail
 here=$(cd "$(dirname "$0")" && pwd)
 "$here/mariadb.sh" 127.0.0.1
 mariadb -h127.0.0.1 -uroot -pwinpuma -e "create database if not exists puma"
+
+dotnet build "$here/HQServer/HQServer.csproj" -nologo -v q -o "$here/HQServer/bin/out" >/dev/null
+export MONO_IOMAP=all
+hq="$here/HQServer/bin/out"
+mono "$hq/HQServer.exe" load "$hq/WinPuma.ini"
+port=$(sed -n 's/^Port=//p' "$hq/WinPuma.ini" | tr -d '\r')
+pkill -f "HQServer.exe serve" || true
+nohup mono "$hq/HQServer.exe" serve "$hq/WinPuma.ini" >"$hq/serve.log" 2>&1 &
+for _ in $(seq 30); do
+    (echo >"/dev/tcp/127.0.0.1/$port") 2>/dev/null && break
+    sleep 1
+done
+echo "HQ stand-in on 127.0.0.1:$port"

@@ -1,0 +1,79 @@
+-- Sample head office (HQ) data for the HQ stand-in: run by `HQServer.exe load` in db502276,
+-- after the PUMA tables that ExData_Function creates.
+-- The licence check stays in force: sys_licenses holds no row for any machine, and
+-- unpointx.system_config holds no SYSTEM CORPID row.
+
+create table unpointx.system_config(
+    CORPID varchar(16) not null,
+    CODE varchar(20) not null,
+    MESSAGE varchar(200) null,
+    primary key(corpid, code)
+);
+create table unpointx.sys_licenses(
+    CORPID varchar(16) not null,
+    MAC varchar(40) not null primary key,
+    WORKSTATION varchar(60) null,
+    IPADDRESS varchar(40) null,
+    MODITIME timestamp not null default current_timestamp on update current_timestamp
+);
+
+-- HQ-only tables the program reads
+create table window_config(
+    ND int auto_increment primary key,
+    CORPID varchar(30) not null,
+    OPERATOR varchar(20) not null,
+    `WINDOW` varchar(40) not null,
+    CODE varchar(30) not null,
+    TITLE varchar(60) null,
+    MESSAGE varchar(200) null,
+    STATE varchar(10) not null default '正常',
+    MODITIME timestamp not null default current_timestamp on update current_timestamp
+);
+create table adjust_fath(
+    ID varchar(30) not null primary key,
+    CORPID varchar(30) not null,
+    BILL_TYPE varchar(30) null,
+    VERIFIER varchar(20) null,
+    MODITIME timestamp not null default current_timestamp on update current_timestamp
+);
+create table operator_log(
+    ND int auto_increment primary key,
+    CORPID varchar(30) null,
+    OPRTIME timestamp(3) not null default current_timestamp(3),
+    OPRCODE varchar(20) null,
+    OPRNAME varchar(30) null,
+    WORKSTATION varchar(60) null,
+    OPRINFO varchar(2000) null
+);
+create table wlface(
+    CORPID varchar(30) not null,
+    TBNAME varchar(30) not null,
+    DEPART varchar(10) not null default '',
+    CODE varchar(30) null,
+    MODITIME datetime null,
+    primary key(corpid, tbname)
+);
+create table table_lock(
+    NAME varchar(30) not null primary key,
+    RECDATE datetime not null
+);
+
+-- the sample company 502276 with its shop 0101, two POS terminals and a few goods
+insert into system_config(corpid,code,message) values('502276','MS','0101');
+insert into sys_organ(corpid,code,name,centerid,nature,state) values('502276','0001','总部','0001',1,'正常'),('502276','0101','示例一店','0001',2,'正常');
+insert into sys_depart(corpid,organ,code,name,grade,nature,state) values('502276','0101','010101','一店卖场','1','M1','正常');
+insert into poslist(corpid,posid,ipaddress,mac,guid,serverid,type,lastdate,statu,down) values
+    ('502276','0101','127.0.0.1','','','0101','PUMA','2000-01-01','正常',0),
+    ('502276','010101','127.0.0.2','','','0101','Maxpos','2000-01-01','正常',1),
+    ('502276','010102','127.0.0.3','','','0101','Maxpos','2000-01-01','正常',1);
+insert into comm_sort(corpid,code,name) values('502276','01','食品'),('502276','02','日用');
+insert into commodity(corpid,code,depart,name,spec,sort,unit,costprice,price,memprice,provider,state) values
+    ('502276','000001','010101','矿泉水','550ml','01','瓶',0.80,1.50,1.40,'P001','正常'),
+    ('502276','000002','010101','方便面','五连包','01','袋',8.00,12.50,12.00,'P001','正常'),
+    ('502276','000003','010101','洗衣粉','1kg','02','袋',9.00,15.80,15.00,'P002','正常');
+insert into sell_data(id,corpid,depart,code,price,memprice,costprice) values
+    ('0101-000001','502276','010101','000001',1.50,1.40,0.80),
+    ('0101-000002','502276','010101','000002',12.50,12.00,8.00),
+    ('0101-000003','502276','010101','000003',15.80,15.00,9.00);
+insert into comm_barcode(corpid,barcode,code) values('502276','6901234500011','000001'),('502276','6901234500028','000002'),('502276','6901234500035','000003');
+insert into receiver(corpid,code,name,password,state) values('502276','1001','收银员甲','1001','正常'),('502276','1002','收银员乙','1002','正常');

@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using g;
+using Jalmevik;
+using Jalmevik.Forest;
+using Jalmevik.FWS;
+using Jalmevik.Space;
+using Xunit;
+
+namespace WinPuma.Tests
+{
+    /// <summary>
+    /// HttpConnection against the HQ stand-in that stubs/start.sh starts, with the sample HQ.
+    /// </summary>
+    public class HttpConnectionTests
+    {
+        static HttpConnection Hq()
+        {
+            HttpConnection.ApplicationKey = "YOUR-APPLICATION-KEY";
+            var zg = new HttpConnection();
+            zg.Open(NoName.ApplicationPath + "\\WinPuma.ini", "ServerConfig");
+            zg.Database = "db502276";
+            return zg;
+        }
+
+        [Fact]
+        public void ReadsTheSampleRows()
+        {
+            using (var zg = Hq())
+            {
+                var rows = zg.GetSQLJSon("select posid,ipaddress,type from poslist where type='Maxpos' order by posid") as List<xdic>;
+
+                Assert.Equal(new[] { "010101", "010102" }, rows.Select(row => row.GetString("posid")));
+                Assert.Equal("127.0.0.3", rows[1].GetString("IPADDRESS"));
+                Assert.Equal("示例一店", zg.GetString("select name from sys_organ where code='0101'"));
+            }
+        }
+
+        [Fact]
+        public void ATransactionWithAFailingStatementAppliesNoneAndReportsTheServersError()
+        {
+            using (var zg = Hq())
+            {
+                string table = "t_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+                Assert.True(zg.ExecuteSQL("create table " + table + "(id int primary key)"));
+                try
+                {
+                    Assert.False(zg.ExecuteSQLTransaction(string.Format("insert into {0} values(1);insert into {0} values(1);", table)));
+                    Assert.Equal(-1, zg.IsCompleted);
+                    Assert.Contains("Duplicate entry", zg.ErrorMessage);
+                    Assert.Equal("0", zg.GetString("select count(*) from " + table));
+
+                    Assert.True(zg.ExecuteSQLTransaction(string.Format("insert into {0} values(1);insert into {0} values(2);", table)));
+                    Assert.Equal("2", zg.GetString("select count(*) from " + table));
+                }
+                finally
+                {
+                    zg.ExecuteSQL("drop table " + table);
+                }
+            }
+        }
+
+        [Fact]
+        public void InsertFilesOfTheGivenSizeReproduceTheRows()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            using (var zg = Hq())
+            using (var db = new TestDb("hqfiles"))
+            {
+                db.Conn.Execute(new ExData_Function().TBCreateSQL("commodity"));
+                string sql = "select corpid,code,depart,name,spec,sort,unit,costprice,price,memprice,provider,state,moditime from commodity";
+
+                var files = zg.SQLBuildMariaDBInsertFile(sql, "", Path.Combine(dir, "commodity"), "replace", 2, "moditime");
+
+                Assert.Equal(2, files.Count);
+                foreach (string file in files)
+                    Assert.True(db.Conn.ExecuteSQLTransaction(base_function.ReadAllFormatText(file)), db.Conn.ErrorMessage);
+                string all = "select corpid,code,depart,name,spec,sort,unit,costprice,price,memprice,provider,state from commodity order by code";
+                Assert.Equal(zg.GetSQLResult(all), db.Conn.GetSQLResult(all));
+            }
+            Directory.Delete(dir, true);
+        }
+    }
+}
