@@ -29,9 +29,9 @@ namespace Jalmevik
         }
 
         /// <summary>
-        /// 值的 MariaDB 字面量
+        /// 值的 SQL 字面量: MariaDB 的, ab_mss 时 SQL Server 的
         /// </summary>
-        public static string sql_value(object value)
+        public static string sql_value(object value, bool ab_mss = false)
         {
             if (value == null || value is DBNull) return "NULL";
             if (value is bool) return (bool)value ? "1" : "0";
@@ -40,6 +40,7 @@ namespace Jalmevik
             if (value is decimal || value is double || value is float || value is int || value is long || value is short || value is byte
                 || value is uint || value is ulong || value is ushort || value is sbyte)
                 return ((IFormattable)value).ToString(null, CultureInfo.InvariantCulture);
+            if (ab_mss) return "N'" + xjson.to_text(value).Replace("'", "''") + "'";
             return "'" + xjson.to_text(value).Replace("\\", "\\\\").Replace("'", "''") + "'";
         }
 
@@ -90,10 +91,10 @@ namespace Jalmevik
         }
 
         /// <summary>
-        /// 数据集写成 SQL 文件 as_file_N.sql, 每文件最多 al_count 行; ab_single 时每行一句
+        /// 数据集写成 SQL 文件 as_file_N.sql, 每文件最多 al_count 行; ab_single 时每行一句; ab_mss 时为 SQL Server 语法
         /// </summary>
         public static List<string> BuildInsertFile(IDataReader dr, string as_table, string as_type, string as_columns, string as_exclude,
-            string as_file, int al_count, bool ab_single)
+            string as_file, int al_count, bool ab_single, bool ab_mss = false)
         {
             List<string> files = new List<string>();
             string[] names = Enumerable.Range(0, dr.FieldCount).Select(dr.GetName).ToArray();
@@ -104,7 +105,7 @@ namespace Jalmevik
             int ll_rows = 0;
             while (dr.Read())
             {
-                string ls_row = "(" + string.Join(",", ordinals.Select(i => i < 0 ? "NULL" : sql_value(dr.GetValue(i)))) + ")";
+                string ls_row = "(" + string.Join(",", ordinals.Select(i => i < 0 ? "NULL" : sql_value(dr.GetValue(i), ab_mss))) + ")";
                 if (ab_single || ll_rows == 0) sb.Append(ls_head).Append(ls_row);
                 else sb.Append(",\r\n").Append(ls_row);
                 if (ab_single) sb.Append(";\r\n");

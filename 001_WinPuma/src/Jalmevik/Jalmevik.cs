@@ -6,6 +6,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Jalmevik.FWS;
+using Jalmevik.Space;
 
 namespace Jalmevik.Space
 {
@@ -99,6 +100,123 @@ namespace Jalmevik
 
     public static class base_function
     {
+        private static string IniFile
+        {
+            get { return NoName.ApplicationPath + "\\" + NoName.ModuleFileName + ".ini"; }
+        }
+
+        /// <summary>
+        /// 开发用计算机名(ini [Main] DevelopmentComputer, 逗号分隔)
+        /// </summary>
+        public static string DevelopmentComputer
+        {
+            get { return new OptionCarry(IniFile).GetString("Main", "DevelopmentComputer"); }
+        }
+
+        /// <summary>
+        /// 有更新包 update\程序名.zip 时解压覆盖程序目录, 重新启动并返回 false; 否则返回 true
+        /// </summary>
+        public static bool AutoUpdate()
+        {
+            string ls_package = NoName.ApplicationPath + "\\update\\" + NoName.ModuleFileName + ".zip";
+            if (!File.Exists(ls_package)) return true;
+            string ls_exe = System.Reflection.Assembly.GetEntryAssembly().Location;
+            if (File.Exists(ls_exe + ".old")) File.Delete(ls_exe + ".old");
+            File.Move(ls_exe, ls_exe + ".old");
+            using (System.IO.Compression.ZipArchive zip = System.IO.Compression.ZipFile.OpenRead(ls_package))
+                foreach (System.IO.Compression.ZipArchiveEntry entry in zip.Entries)
+                {
+                    if (entry.Name == string.Empty) continue;
+                    string ls_file = Path.Combine(NoName.ApplicationPath, entry.FullName);
+                    Directory.CreateDirectory(Path.GetDirectoryName(ls_file));
+                    System.IO.Compression.ZipFileExtensions.ExtractToFile(entry, ls_file, true);
+                }
+            File.Delete(ls_package);
+            System.Diagnostics.Process.Start(ls_exe, string.Join(" ", Environment.GetCommandLineArgs().Skip(1)));
+            return false;
+        }
+
+        /// <summary>
+        /// 从 ini [Main] UpdatePath 取较新的更新包到 update 目录, 下次启动时安装
+        /// </summary>
+        public static void GetUpdatePackage()
+        {
+            string ls_path = new OptionCarry(IniFile).GetString("Main", "UpdatePath");
+            string ls_source = Path.Combine(ls_path, NoName.ModuleFileName + ".zip");
+            if (ls_path == string.Empty || !File.Exists(ls_source)) return;
+            if (File.GetLastWriteTime(ls_source) <= File.GetLastWriteTime(System.Reflection.Assembly.GetEntryAssembly().Location)) return;
+            Directory.CreateDirectory(NoName.ApplicationPath + "\\update");
+            File.Copy(ls_source, NoName.ApplicationPath + "\\update\\" + NoName.ModuleFileName + ".zip", true);
+        }
+
+        public static string GetLocalComputerName()
+        {
+            return Environment.MachineName;
+        }
+
+        private static IEnumerable<System.Net.NetworkInformation.NetworkInterface> LocalInterfaces()
+        {
+            return System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces()
+                .Where(nic => nic.NetworkInterfaceType != System.Net.NetworkInformation.NetworkInterfaceType.Loopback
+                    && nic.GetPhysicalAddress().GetAddressBytes().Length == 6);
+        }
+
+        private static string MacText(byte[] mac)
+        {
+            return BitConverter.ToString(mac);
+        }
+
+        /// <summary>
+        /// 第一块工作中网卡的 MAC (XX-XX-XX-XX-XX-XX)
+        /// </summary>
+        public static string GetMac()
+        {
+            var nic = LocalInterfaces().FirstOrDefault(n => n.OperationalStatus == System.Net.NetworkInformation.OperationalStatus.Up);
+            return nic == null ? string.Empty : MacText(nic.GetPhysicalAddress().GetAddressBytes());
+        }
+
+        /// <summary>
+        /// 本机全部网卡的 MAC, 逗号分隔
+        /// </summary>
+        public static string GetLocalMacList()
+        {
+            return string.Join(",", LocalInterfaces().Select(n => MacText(n.GetPhysicalAddress().GetAddressBytes())).Distinct());
+        }
+
+        [System.Runtime.InteropServices.DllImport("iphlpapi.dll")]
+        private static extern int SendARP(int destIp, int srcIp, byte[] mac, ref int macLen);
+
+        /// <summary>
+        /// 远程主机的 MAC (ARP); 取不到时为空串
+        /// </summary>
+        public static string getRemoteMac(string as_ip)
+        {
+            try
+            {
+                byte[] mac = new byte[6];
+                int len = mac.Length;
+                int ip = BitConverter.ToInt32(System.Net.Dns.GetHostAddresses(as_ip)[0].GetAddressBytes(), 0);
+                return SendARP(ip, 0, mac, ref len) == 0 ? MacText(mac) : string.Empty;
+            }
+            catch (Exception)
+            {
+                return string.Empty;
+            }
+        }
+
+        public static bool ping(string as_host)
+        {
+            try
+            {
+                using (System.Net.NetworkInformation.Ping ping = new System.Net.NetworkInformation.Ping())
+                    return ping.Send(as_host, 1000).Status == System.Net.NetworkInformation.IPStatus.Success;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
         public static bool IsNumber(this string value)
         {
             decimal ldc_value;

@@ -56,6 +56,31 @@ namespace g
         }
     }
 
+    /// <summary>
+    /// 文本配置字典(键不分大小写, 无此键时为空串)
+    /// </summary>
+    public class xdicstring : Dictionary<string, string>
+    {
+        public xdicstring() : base(StringComparer.OrdinalIgnoreCase) { }
+
+        public new string this[string key]
+        {
+            get { string value; return TryGetValue(key, out value) ? value ?? string.Empty : string.Empty; }
+            set { base[key] = value; }
+        }
+    }
+
+    /// <summary>
+    /// 单实例锁
+    /// </summary>
+    class xlocker : Jalmevik.Space.xyz_locker
+    {
+        public bool @lock
+        {
+            get { return get_lock(); }
+        }
+    }
+
     public static class xdic_ext
     {
         /// <summary>

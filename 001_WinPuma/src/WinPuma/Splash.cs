@@ -18,7 +18,8 @@ namespace Jalmevik.Forest.WinPuma
         HostConnectError,
         DatabaseConnectError,
         DatabaseExecuteError,
-        OK
+        OK,
+        OnLine
     }
 
     delegate void SplashStart(ISplashBox startbox);

@@ -8,13 +8,9 @@ using g;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.Linq;
-using ConsoleNJos;
-using ultilNJos;
-using ultilCNWinUSB;
+using Jalmevik.Data;
+using Jalmevik.FWS;
 using System.Text;
-using sys;
-using Jalmevik.Forest.Common;
-using n_services;
 namespace Jalmevik.Forest.WinPuma
 {
     class w_puma : PumaForm

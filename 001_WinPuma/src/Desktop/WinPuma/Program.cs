@@ -11,9 +11,9 @@ using System.Threading;
 using System.Diagnostics;
 using System.Data;
 using System.Runtime.InteropServices;
-using Jalmevik.WebBrowser;
-using Jalmevik.Data.Sybase;
-using Jalmevik.Forest.Tools.PUMA;
+using Jalmevik.Data;
+using Jalmevik.FWS;
+using Jalmevik.Space;
 using Jalmevik.Forest.Tools.ShopExchange;
 using Jalmevik.Forest.Tiger;
 
@@ -214,7 +214,7 @@ namespace Jalmevik.Forest.WinPuma
                     MsgBox.ShowError("数据库连接失败!");
                     return;
                 }
-                Application.Run(new PumaForm());
+                Application.Run(new w_main());
 
             }
             finally

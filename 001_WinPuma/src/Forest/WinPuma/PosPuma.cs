@@ -15,6 +15,7 @@ using g;
 using Jalmevik;
 using Jalmevik.FWS;
 using Jalmevik.Data;
+using Jalmevik.Space;
 
 namespace Jalmevik.Forest.WinPuma
 {

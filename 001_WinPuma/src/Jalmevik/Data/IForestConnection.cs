@@ -19,6 +19,7 @@ namespace Jalmevik.Data
         int IsCompleted { get; }
         bool IsConnected { get; }
         void Open();
+        void Open(string as_ini, string as_section);
         /// <summary>
         /// 第一行第一列的文本, 无数据时为空串
         /// </summary>
@@ -33,6 +34,10 @@ namespace Jalmevik.Data
         object GetSQLJSon(string as_sql);
         bool ExecuteSQL(string as_sql);
         bool ExecuteSQLTransaction(string as_sql);
+        /// <summary>
+        /// 执行过程调用
+        /// </summary>
+        bool ExecuteProc(string as_sql);
         /// <summary>
         /// 查询结果写成 insert/replace 文件 as_file_N.sql (每文件 al_count 行), 返回文件名
         /// </summary>

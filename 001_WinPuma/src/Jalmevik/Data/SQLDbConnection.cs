@@ -271,6 +271,58 @@ namespace Jalmevik.Data
             }
         }
 
+        public bool ExecuteProc(string as_sql)
+        {
+            return ExecuteSQL(as_sql);
+        }
+
+        /// <summary>
+        /// MariaDB 语法转为本连接的数据库语法
+        /// </summary>
+        public string FormatSQLSyntax(string as_sql)
+        {
+            if (IsMariaDB) return as_sql;
+            return System.Text.RegularExpressions.Regex.Replace(
+                System.Text.RegularExpressions.Regex.Replace(as_sql, @"\bifnull\(", "isnull(", System.Text.RegularExpressions.RegexOptions.IgnoreCase),
+                @"\bnow\(\)", "getdate()", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+        }
+
+        /// <summary>
+        /// 表的主键列, 无主键时为 as_default
+        /// </summary>
+        public string GetTableKeycolumn(string as_tbname, string as_default)
+        {
+            string ls_sql = string.Format("select column_name from information_schema.key_column_usage where table_schema=database() and table_name='{0}' and constraint_name='PRIMARY' order by ordinal_position",
+                as_tbname.Replace("'", "''"));
+            string ls_key = GetString(ls_sql);
+            return ls_key == string.Empty ? as_default : ls_key;
+        }
+
+        /// <summary>
+        /// 每行按主键先删后插的语句
+        /// </summary>
+        public string DataReaderToDeleteAndInsertSQL(IDataReader dr, string as_tbname, string as_key)
+        {
+            StringBuilder sb = new StringBuilder();
+            string[] names = Enumerable.Range(0, dr.FieldCount).Select(dr.GetName).ToArray();
+            int li_key = Array.FindIndex(names, name => string.Equals(name, as_key, StringComparison.OrdinalIgnoreCase));
+            while (dr.Read())
+            {
+                sb.AppendFormat("delete from {0} where {1}={2};\r\n", as_tbname, as_key, ForestJson.sql_value(dr.GetValue(li_key)));
+                sb.AppendFormat("insert into {0}({1}) values ({2});\r\n", as_tbname, string.Join(",", names),
+                    string.Join(",", Enumerable.Range(0, dr.FieldCount).Select(i => ForestJson.sql_value(dr.GetValue(i)))));
+            }
+            return sb.ToString();
+        }
+
+        /// <summary>
+        /// 数据集写成 as_dbms (MSS 为 SQL Server, 其余 MariaDB) 的 insert 文件, 每文件最多 al_count 行, as_single=YES 时每行一句
+        /// </summary>
+        public object DataReaderBuildInsertFile(IDataReader dr, string as_dbms, string as_tbname, string as_file, string as_type, string as_columns, string as_exclude, int al_count, string as_single)
+        {
+            return ForestJson.BuildInsertFile(dr, as_tbname, as_type, as_columns, as_exclude, as_file, al_count, as_single == "YES", as_dbms.ToUpper() == "MSS");
+        }
+
         public override DbDataReader GetReader(string as_sql)
         {
             return Run(() => Command(as_sql).ExecuteReader());

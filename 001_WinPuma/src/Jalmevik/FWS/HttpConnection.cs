@@ -182,6 +182,11 @@ namespace Jalmevik.FWS
             return Request("transaction", as_sql) != null;
         }
 
+        public bool ExecuteProc(string as_sql)
+        {
+            return ExecuteSQL(as_sql);
+        }
+
         /// <summary>
         /// 调用服务器上的服务
         /// </summary>

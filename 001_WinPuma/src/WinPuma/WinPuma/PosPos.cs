@@ -2,11 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 
-using Maxshop;
 
 using Jalmevik.Forest;
 
-using Jalmevik.Forest.Space;
+using Jalmevik.Data;
 
 namespace Jalmevik.Forest.WinPuma
 {

@@ -4,6 +4,9 @@ using System.Linq;
 using System.Text;
 using Jalmevik;
 using g;
+using Jalmevik.Data;
+using Jalmevik.FWS;
+using Jalmevik.Space;
 using System.Data;
 
 namespace Jalmevik.Forest.Tools.ShopExchange
