@@ -58,6 +58,24 @@ create table table_lock(
     RECDATE datetime not null
 );
 
+-- bill numbers: GetServerBillid(corpid, billtype, prefix) = prefix + yyMMdd + a 4-digit running number
+-- kept per company, bill type and prefix
+create table sys_billid(
+    CORPID varchar(30) not null,
+    BILLTYPE varchar(30) not null,
+    PREFIX varchar(30) not null,
+    SEQ int not null default 0,
+    primary key(corpid, billtype, prefix)
+);
+create function get_billid(as_corpid varchar(30), as_billtype varchar(30), as_prefix varchar(30)) returns varchar(60)
+modifies sql data
+begin
+    insert into sys_billid(corpid,billtype,prefix,seq) values(as_corpid,as_billtype,as_prefix,1)
+        on duplicate key update seq=seq+1;
+    return concat(as_prefix, date_format(now(),'%y%m%d'),
+        lpad((select seq from sys_billid where corpid=as_corpid and billtype=as_billtype and prefix=as_prefix),4,'0'));
+end;
+
 -- the sample company 502276 with its shop 0101, two POS terminals and a few goods
 insert into system_config(corpid,code,message) values('502276','MS','0101');
 insert into sys_organ(corpid,code,name,centerid,nature,state) values('502276','0001','总部','0001',1,'正常'),('502276','0101','示例一店','0001',2,'正常');

@@ -63,6 +63,19 @@ namespace WinPuma.Tests
         }
 
         [Fact]
+        public void BillNumbersComeFromTheServersRuleAndRunOn()
+        {
+            using (var zg = Hq())
+            {
+                string first = zg.GetServerBillid("502276", "bill_test", "01DJ");
+                string second = zg.GetServerBillid("502276", "bill_test", "01DJ");
+
+                Assert.Matches(@"^01DJ\d{10}$", first);
+                Assert.Equal(long.Parse(first.Substring(4)) + 1, long.Parse(second.Substring(4)));
+            }
+        }
+
+        [Fact]
         public void InsertFilesOfTheGivenSizeReproduceTheRows()
         {
             string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));

@@ -273,8 +273,24 @@ namespace Jalmevik.Data
 
         public bool ExecuteProc(string as_sql)
         {
-            return ExecuteSQL(as_sql);
+            return ExecuteSQL(IsMariaDB ? ForestCalls.ProcSyntax(as_sql) : as_sql);
         }
+
+        public string GetServerBillid(string as_corpid, string as_billtype, string as_prefix)
+        {
+            return ForestCalls.GetServerBillid(this, as_corpid, as_billtype, as_prefix);
+        }
+
+        public List<xdic> GetProcJson(string as_proc, xdic rs)
+        {
+            return ForestCalls.GetProcJson(this, as_proc, rs);
+        }
+
+        public object GetQueryResult(xdic rs)
+        {
+            return ForestCalls.GetQueryResult(this, rs);
+        }
+
 
         /// <summary>
         /// MariaDB 语法转为本连接的数据库语法

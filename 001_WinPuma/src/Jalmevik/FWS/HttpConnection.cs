@@ -184,8 +184,24 @@ namespace Jalmevik.FWS
 
         public bool ExecuteProc(string as_sql)
         {
-            return ExecuteSQL(as_sql);
+            return ExecuteSQL(ForestCalls.ProcSyntax(as_sql));
         }
+
+        public string GetServerBillid(string as_corpid, string as_billtype, string as_prefix)
+        {
+            return ForestCalls.GetServerBillid(this, as_corpid, as_billtype, as_prefix);
+        }
+
+        public List<xdic> GetProcJson(string as_proc, xdic rs)
+        {
+            return ForestCalls.GetProcJson(this, as_proc, rs);
+        }
+
+        public object GetQueryResult(xdic rs)
+        {
+            return ForestCalls.GetQueryResult(this, rs);
+        }
+
 
         /// <summary>
         /// 调用服务器上的服务
