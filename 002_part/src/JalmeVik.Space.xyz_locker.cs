@@ -25,6 +25,7 @@ namespace Jalmevik.Space
             try
             {
                 fs = System.IO.File.Open(filepath, System.IO.FileMode.Create, System.IO.FileAccess.Write, System.IO.FileShare.None);
+                try { fs.Lock(0, 1); } catch { fs.Dispose(); fs = null; throw; }
                 return true;
             }
             catch { }

@@ -108,7 +108,7 @@ namespace Jalmevik.Forest.WinPuma
 
             if (!xl.@lock)
             {
-                SendMessage("aa");
+                try { SendMessage("aa"); } catch (TypeLoadException) { } //非Windows没有User32
                 MsgBox.ShowToast("程序已经在运行。", "");
                 return;
             }
@@ -364,7 +364,7 @@ namespace Jalmevik.Forest.WinPuma
             }
             if (ShopCode == string.Empty)
             {
-                File.WriteAllText(NoName.ApplicationPath + "\\Logs\\error.txt", ls_sql, Encoding.Default);
+                File.WriteAllText(NoName.ApplicationPath + "\\logs\\error.txt", ls_sql, Encoding.Default);
                 throw new System.Exception("系统配置错误!");
             }
             wb.SetStatus("正在初始化系统....");

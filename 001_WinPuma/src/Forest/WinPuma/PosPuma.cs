@@ -358,10 +358,10 @@ namespace Jalmevik.Forest.WinPuma
 				if (ls_pumago == string.Empty)
 					ls_pumago = string.Format("select * from {0} where moditime>='{1}'", tablename, last);
 
-				ls_file = NoName.ApplicationPath + "\\Temp\\Mis2Puma\\" + tablename;
+				ls_file = NoName.ApplicationPath + "\\temp\\Mis2Puma\\" + tablename;
 				if (Program.IsDebugMode)
 				{
-					File.WriteAllText(NoName.ApplicationPath + "\\Temp\\Mis2Puma\\" + DateTime.Now.Ticks.ToString() + tablename + "_sql.sql", ls_pumago + "\r\n\r\n", Encoding.Default);//停用Utf-8
+					File.WriteAllText(NoName.ApplicationPath + "\\temp\\Mis2Puma\\" + DateTime.Now.Ticks.ToString() + tablename + "_sql.sql", ls_pumago + "\r\n\r\n", Encoding.Default);//停用Utf-8
 					ls_file += DateTime.Now.Ticks.ToString();
 				}
 

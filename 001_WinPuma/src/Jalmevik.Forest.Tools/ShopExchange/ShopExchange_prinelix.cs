@@ -1325,7 +1325,7 @@ where PERSONNEL.moditime>='{0}' and PERSONNEL.type='用户'", lastdate);
 			lb_ok=hc.ExecuteSQLTransaction(sb.ToString());
 		    if(!lb_ok)
 		    {
-                File.WriteAllText(NoName.ApplicationPath+"\\Temp\\" + ls_kd  + ".sql", sb.ToString(),System.Text.Encoding.Default);
+                File.WriteAllText(NoName.ApplicationPath+"\\temp\\" + ls_kd  + ".sql", sb.ToString(),System.Text.Encoding.Default);
 		    	throw hc.ex??new Exception(hc.ErrorMessage);
 		    }
 		    return lb_ok;

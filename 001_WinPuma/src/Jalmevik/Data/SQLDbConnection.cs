@@ -304,13 +304,14 @@ namespace Jalmevik.Data
         }
 
         /// <summary>
-        /// 表的主键列, 无主键时为 as_default
+        /// 表的主键列, 无主键时为 as_default (另开连接查询, 本连接可能正在读数据)
         /// </summary>
         public string GetTableKeycolumn(string as_tbname, string as_default)
         {
             string ls_sql = string.Format("select column_name from information_schema.key_column_usage where table_schema=database() and table_name='{0}' and constraint_name='PRIMARY' order by ordinal_position",
                 as_tbname.Replace("'", "''"));
-            string ls_key = GetString(ls_sql);
+            string ls_key;
+            using (SQLDbConnection meta = (SQLDbConnection)Clone()) ls_key = meta.GetString(ls_sql);
             return ls_key == string.Empty ? as_default : ls_key;
         }
 

@@ -720,7 +720,7 @@ delete from db502276.sell_waste_day
 
                     using (System.Data.Common.DbDataReader dr = (sqlTo as SQLDbConnection).GetReader(ls_sql))
                     {
-                        as_path = NoName.ApplicationPath + "\\Temp\\";
+                        as_path = NoName.ApplicationPath + "\\temp\\";
                         if (!System.IO.Directory.Exists(as_path)) System.IO.Directory.CreateDirectory(as_path);
                         try
                         {
