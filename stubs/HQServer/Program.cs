@@ -6,6 +6,9 @@
 //   HQServer.exe load  WinPuma.ini   creates the sample HQ: db502276 with the PUMA tables (ExData_Function)
 //                                     and hq.sql's HQ-only tables, sample company, shop, goods and POS rows
 //   HQServer.exe serve WinPuma.ini   serves requests until killed
+//   HQServer.exe pos WinPuma.ini ADDRESS POSID
+//                                     creates a POS terminal's database maxpos on the MariaDB at ADDRESS (user and
+//                                     password as PosPuma names them): the MAXPOS tables and pos.sql's sample sales
 using System;
 using System.Collections.Generic;
 using System.Data.Common;
@@ -43,6 +46,7 @@ namespace HQServer
         {
             ini = Path.GetFullPath(args[1]);
             if (args[0] == "load") return Load();
+            if (args[0] == "pos") return LoadPos(args[2], args[3]);
             Serve(new OptionCarry(ini).GetString("ServerConfig", "Port", "7295"));
             return 0;
         }
@@ -60,6 +64,26 @@ namespace HQServer
                 conn.Execute(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "hq.sql")));
             }
             Console.WriteLine("sample HQ loaded: unpointx, db502276");
+            return 0;
+        }
+
+        static int LoadPos(string address, string posid)
+        {
+            using (SQLDbConnection conn = new SQLDbConnection())
+            {
+                conn.ServerName = address;
+                conn.ServerPort = "3306";
+                conn.Logid = "root";
+                conn.LogPass = "<pos-db-password>";
+                conn.Execute("drop database if exists maxpos; create database maxpos;");
+                conn.Database = "maxpos";
+                conn.Open();
+                ExData_Function ex = new ExData_Function("MAXPOS");
+                foreach (string table in ex.DBTableList("MAXPOS"))
+                    if (!conn.DBObjectExists(table)) conn.Execute(ex.TBCreateSQL(table));
+                conn.Execute(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "pos.sql")).Replace("{posid}", posid));
+            }
+            Console.WriteLine("POS " + posid + " loaded: maxpos on " + address);
             return 0;
         }
 

@@ -58,6 +58,9 @@ create table table_lock(
     RECDATE datetime not null
 );
 
+-- the HQ's sell_data has the KD that ExData_Function's sell_data download reads as the shop's ID
+alter table sell_data add KD varchar(50) not null default '';
+
 -- bill numbers: GetServerBillid(corpid, billtype, prefix) = prefix + yyMMdd + a 4-digit running number
 -- kept per company, bill type and prefix
 create table sys_billid(
@@ -89,9 +92,9 @@ insert into commodity(corpid,code,depart,name,spec,sort,unit,costprice,price,mem
     ('502276','000001','010101','矿泉水','550ml','01','瓶',0.80,1.50,1.40,'P001','正常'),
     ('502276','000002','010101','方便面','五连包','01','袋',8.00,12.50,12.00,'P001','正常'),
     ('502276','000003','010101','洗衣粉','1kg','02','袋',9.00,15.80,15.00,'P002','正常');
-insert into sell_data(id,corpid,depart,code,price,memprice,costprice) values
-    ('0101-000001','502276','010101','000001',1.50,1.40,0.80),
-    ('0101-000002','502276','010101','000002',12.50,12.00,8.00),
-    ('0101-000003','502276','010101','000003',15.80,15.00,9.00);
+insert into sell_data(id,corpid,depart,code,price,memprice,costprice,kd) values
+    ('0101-000001','502276','010101','000001',1.50,1.40,0.80,'0101-000001'),
+    ('0101-000002','502276','010101','000002',12.50,12.00,8.00,'0101-000002'),
+    ('0101-000003','502276','010101','000003',15.80,15.00,9.00,'0101-000003');
 insert into comm_barcode(corpid,barcode,code) values('502276','6901234500011','000001'),('502276','6901234500028','000002'),('502276','6901234500035','000003');
 insert into receiver(corpid,code,name,password,state) values('502276','1001','收银员甲','1001','正常'),('502276','1002','收银员乙','1002','正常');

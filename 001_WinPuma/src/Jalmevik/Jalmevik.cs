@@ -273,15 +273,25 @@ namespace Jalmevik
             RegexOptions.IgnoreCase | RegexOptions.Singleline);
 
         /// <summary>
-        /// 取查询语句 from 后第 ai_index 个表名
+        /// 取查询语句主 from (不在括号内的) 后第 ai_index 个表的名称或别名
         /// </summary>
         public static string gf_get_sqltable(string as_sql, int ai_index = 0)
         {
-            Match match = FromClause.Match(as_sql);
+            // 括号内的子查询换成空白, 只留最外层
+            StringBuilder top = new StringBuilder(as_sql.Length);
+            int li_depth = 0;
+            foreach (char c in as_sql)
+            {
+                if (c == '(') li_depth++;
+                top.Append(li_depth > 0 ? ' ' : c);
+                if (c == ')' && li_depth > 0) li_depth--;
+            }
+            Match match = FromClause.Match(top.ToString());
             if (!match.Success) return string.Empty;
             string[] tables = match.Groups[1].Value.Split(',');
             if (ai_index >= tables.Length) return string.Empty;
-            return tables[ai_index].Trim().Split(new char[] { ' ', '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries)[0];
+            // 有别名时取别名 (from window_config pos_config 写入 pos_config)
+            return tables[ai_index].Trim().Split(new char[] { ' ', '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries).Last();
         }
 
         static readonly Regex WhereTail = new Regex(@"\b(group\s+by|order\s+by|having|limit)\b", RegexOptions.IgnoreCase);

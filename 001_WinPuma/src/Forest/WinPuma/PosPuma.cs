@@ -611,8 +611,9 @@ namespace Jalmevik.Forest.WinPuma
 
 				pos.WorkingProgressValue = 95;
 			}
-			catch
+			catch (PumaException ex)
 			{
+				pos.StatusInfo += ex.Message;
 				throw;
 			}
 			finally

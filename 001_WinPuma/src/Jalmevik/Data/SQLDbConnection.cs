@@ -8,6 +8,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using g;
+using Jalmevik.Space;
 using MySqlConnector;
 
 namespace Jalmevik.Data
@@ -96,8 +97,12 @@ namespace Jalmevik.Data
             }
         }
 
+        /// <summary>
+        /// 打开连接; 未设置服务器时按程序 ini 的 [Main] (本地数据库)
+        /// </summary>
         public void Open()
         {
+            if (Host == string.Empty) Load(NoName.ApplicationPath + "\\" + NoName.ModuleFileName + ".ini", "Main");
             Close();
             try
             {
@@ -121,16 +126,21 @@ namespace Jalmevik.Data
         /// </summary>
         public void Open(string as_ini, string as_section)
         {
+            Load(as_ini, as_section);
+            Open();
+        }
+
+        private void Load(string as_ini, string as_section)
+        {
             OptionCarry opt = new OptionCarry(as_ini);
             DBMS = opt.GetString(as_section, "DBMS", DBMS);
             ServerName = opt.GetString(as_section, "ServerName", ServerName);
-            ServerIP = opt.GetString(as_section, "ServerIP", ServerName);
+            ServerIP = ServerName;
             ServerPort = opt.GetString(as_section, "ServerPort", ServerPort);
             Logid = opt.GetString(as_section, "Logid", Logid);
             LogPass = opt.GetString(as_section, "LogPass", LogPass);
             Database = opt.GetString(as_section, "Database", Database);
             CorpID = opt.GetString(as_section, "CorpID", CorpID);
-            Open();
         }
 
         public void Close()
@@ -197,12 +207,13 @@ namespace Jalmevik.Data
         }
 
         /// <summary>
-        /// 执行语句, args 依次绑定为 @p0, @p1 ...
+        /// 执行语句 (空语句不执行), args 依次绑定为 @p0, @p1 ...
         /// </summary>
         public int Execute(string as_sql, params object[] args)
         {
             return Run(() =>
             {
+                if (string.IsNullOrWhiteSpace(as_sql)) return 0;
                 using (DbCommand cmd = Command(as_sql))
                 {
                     for (int i = 0; i < args.Length; i++)
@@ -218,12 +229,13 @@ namespace Jalmevik.Data
         }
 
         /// <summary>
-        /// 在一个事务中执行, 失败时回滚并抛出异常
+        /// 在一个事务中执行 (空语句不执行), 失败时回滚并抛出异常
         /// </summary>
         public void ExecuteTransaction(string as_sql)
         {
             Run(() =>
             {
+                if (string.IsNullOrWhiteSpace(as_sql)) return true;
                 if (!IsConnected) Open();
                 using (DbTransaction tran = BaseConnection.BeginTransaction())
                 {

@@ -44,12 +44,13 @@ namespace Jalmevik.Forest.WinPuma
             Size = new Size(900, 560);
             StartPosition = FormStartPosition.CenterScreen;
 
-            SplitContainer split = new SplitContainer { Dock = DockStyle.Fill, SplitterDistance = 260 };
+            SplitContainer split = new SplitContainer { Dock = DockStyle.Fill };
             split.Panel1.Controls.Add(PosListBox);
             LogBox.Dock = DockStyle.Fill;
             LogBox.IntegralHeight = false;
             split.Panel2.Controls.Add(LogBox);
             Controls.Add(split);
+            split.SplitterDistance = 300;
 
             TrayIcon.Icon = SystemIcons.Application;
             TrayIcon.Visible = true;
