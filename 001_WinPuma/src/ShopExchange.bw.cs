@@ -1,5 +1,6 @@
 using System;
 using Jalmevik.Forest;
+using Jalmevik.Data;
 
 namespace Jalmevik.Forest.Tools.ShopExchange
 {

@@ -98,6 +98,14 @@ namespace Jalmevik
         public WarningException(string message) : base(message) { }
     }
 
+    /// <summary>
+    /// 服务器端功能的提示性错误
+    /// </summary>
+    public class ServerWarningException : WarningException
+    {
+        public ServerWarningException(string message) : base(message) { }
+    }
+
     public static class base_function
     {
         private static string IniFile

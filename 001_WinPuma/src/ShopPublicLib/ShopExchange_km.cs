@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Jalmevik.Forest;
+using Jalmevik.Data;
 using System.IO;
 using g;
 

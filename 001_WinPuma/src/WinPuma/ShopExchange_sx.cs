@@ -6,8 +6,7 @@ using System.Data.SqlClient;
 using System.Windows.Forms;
 using Jalmevik.Forest;
 using Jalmevik.Forest.Tools;
-using Jalmevik.Forest.Core;
-using Jalmevik.poslib;
+using Jalmevik.Data;
 using Jalmevik.Forest.Tools.ShopExchange;
 
 

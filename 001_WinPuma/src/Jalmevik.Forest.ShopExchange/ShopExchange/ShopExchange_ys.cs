@@ -1,7 +1,7 @@
 #region
 
 using System.Data;
-using Jalmevik.Forest.Function;
+using Jalmevik.Data;
 
 #endregion
 

@@ -8,6 +8,7 @@ using System.Security;
 using System.Collections.Generic;
 using System.Media;
 using Jalmevik.Data;
+using Jalmevik.Space;
 using Jalmevik;
 using System.Text.RegularExpressions;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 using Jalmevik.Forest;
-using Jalmevik.Maxshop;
+using Jalmevik.Data;
 
 
 namespace Jalmevik.Forest.Tools.ShopExchange

@@ -3,7 +3,7 @@ using System.Data;
 using Jalmevik.Forest;
 using System.Text;
 using System.Windows.Forms;
-using PBDataWindow7;
+using Jalmevik.Data;
 
 namespace Jalmevik.Forest.Tools.ShopExchange
 {
@@ -673,7 +673,7 @@ where amount>0",
 			string as_cur="";
 			string ls_append=string.Empty;
 			as_cur="select 1 from sysobjects where name='t_sno_barcode' and type='U'";
-			if (((Jalmevik.Data.TalderexDbConnectionBase)sqlca).Exists(as_cur)) ls_append=",附加条码";
+			if (((Jalmevik.Data.AniceeDbConnectionBase)sqlca).Exists(as_cur)) ls_append=",附加条码";
 			return ShopExchangeList+ls_append;
 
 

@@ -1,8 +1,5 @@
 using Jalmevik.Data;
-using Jalmevik.SystemAdmin;
 using g;
-using Maxshop;
-using Maxshop.Pos;
 using System.Collections.Generic;
 using System.Windows.Forms;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using Jalmevik.Forest;
+using Jalmevik.Data;
 
 namespace Jalmevik.Forest.Tools.ShopExchange
 { 

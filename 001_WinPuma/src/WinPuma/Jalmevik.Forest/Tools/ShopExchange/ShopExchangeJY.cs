@@ -1,16 +1,12 @@
 using System;
-using Jalmevik.Sql;
+using Jalmevik.Data;
 using System.Data;
 using System.Data.SqlClient;
 
 using System.Text;
 using System.Windows.Forms;
-using S2WA;
 
 using Jalmevik.Forest;
-using Jalmevik.Forest.Tools.ForestSql;
-using Jalmevik.Component;
-using Jalmevik.Component.Controls;
 
 using Microsoft.Win32;
 
