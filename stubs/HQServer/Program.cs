@@ -4,7 +4,8 @@
 // WinPuma.ini [Main] names, in the database the request names (unpointx when it names none).
 // Answer: {"ok":true,"columns":[...],"rows":[[...]],"affected":n} or {"ok":false,"error":"<MariaDB's error>"}.
 //   HQServer.exe load  WinPuma.ini   creates the sample HQ: db502276 with the PUMA tables (ExData_Function)
-//                                     and hq.sql's HQ-only tables, sample company, shop, goods and POS rows
+//                                     and hq.sql's HQ-only tables, sample company, shop, goods and POS rows;
+//                                     exchange (exchange.sql); and a sample MIS of the prinelix kind: mis (mis.sql)
 //   HQServer.exe serve WinPuma.ini   serves requests until killed
 //   HQServer.exe pos WinPuma.ini ADDRESS POSID
 //                                     creates a POS terminal's database maxpos on the MariaDB at ADDRESS (user and
@@ -55,15 +56,20 @@ namespace HQServer
         {
             using (SQLDbConnection conn = Connect(""))
             {
-                conn.Execute("drop database if exists db502276; create database db502276; drop database if exists unpointx; create database unpointx;");
-                conn.Database = "db502276";
-                conn.Open();
+                foreach (string database in new[] { "db502276", "unpointx", "mis", "exchange" })
+                    conn.Execute("drop database if exists " + database + "; create database " + database + ";");
                 ExData_Function ex = new ExData_Function("PUMA");
-                foreach (string table in ex.DBTableList("PUMA"))
-                    if (!conn.DBObjectExists(table)) conn.Execute(ex.TBCreateSQL(table));
-                conn.Execute(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "hq.sql")));
+                foreach (string database in new[] { "db502276", "mis" })
+                {
+                    conn.Database = database;
+                    conn.Open();
+                    foreach (string table in ex.DBTableList("PUMA"))
+                        if (!conn.DBObjectExists(table)) conn.Execute(ex.TBCreateSQL(table));
+                    conn.Execute(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, database == "mis" ? "mis.sql" : "hq.sql")));
+                }
+                conn.Execute(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "exchange.sql")));
             }
-            Console.WriteLine("sample HQ loaded: unpointx, db502276");
+            Console.WriteLine("sample HQ loaded: unpointx, db502276, exchange; sample MIS: mis");
             return 0;
         }
 

@@ -61,6 +61,29 @@ create table table_lock(
 -- the HQ's sell_data has the KD that ExData_Function's sell_data download reads as the shop's ID
 alter table sell_data add KD varchar(50) not null default '';
 
+-- the HQ's commodity and sell_waste_day are wider than the shop's: the columns the ShopExchange merge
+-- (ShopExchange.StartShopExProcess) writes and reads
+alter table commodity modify DEPART char(10) not null default '',
+    add MAIN_BARCODE varchar(20) null, add PrepnType varchar(20) null, add CLASS varchar(20) null,
+    add PACKAGE varchar(20) null, add PkgNum numeric(12,4) null, add CONVERSION numeric(12,4) null,
+    add MINPRICE decimal(12,2) null, add INVOICE varchar(20) null, add SALETAX decimal(8,6) null,
+    add SPECTAX decimal(8,6) null, add KEEPDAY int null, add ValiDAY int null, add GRADE varchar(20) null,
+    add COSTCHECK varchar(20) null, add OPERATOR varchar(20) null, add RECDATE datetime null,
+    add PRICEDATE datetime null, add BALANCE varchar(20) null, add SEX varchar(10) null,
+    add OTHERRATE decimal(8,4) null, add INVALIDDATE datetime null, add MINSEND numeric(12,4) null,
+    add IFPACK int null, add IFSTOCK int null, add IFSPLIT int null, add CXFS varchar(20) null,
+    add LOSEPRICE decimal(12,2) null, add MODITIME_FD datetime null, add RATE decimal(8,4) null,
+    add FACTORY varchar(60) null, add SENDAGE varchar(20) null, add SEASON varchar(20) null,
+    add IN_DATE datetime null, add LENGTH numeric(12,4) null, add WIDTH numeric(12,4) null,
+    add HEIGHT numeric(12,4) null, add WEIGHT numeric(12,4) null, add TEST_MARKET varchar(20) null,
+    add COMM_TYPE varchar(20) null, add SDATE_TYPE varchar(20) null, add SALE_START datetime null,
+    add SALE_END datetime null, add UPC varchar(30) null, add REMARK varchar(60) null,
+    add AuthorizedNo varchar(60) null, add ProductCode varchar(60) null, add FItemID varchar(30) null,
+    add FNumber varchar(30) null;
+alter table sell_waste_day add FItemID varchar(30) null, add FNumber varchar(30) null,
+    add MODITIME timestamp not null default current_timestamp on update current_timestamp;
+create table sell_waste_all like sell_waste_day;
+
 -- bill numbers: GetServerBillid(corpid, billtype, prefix) = prefix + yyMMdd + a 4-digit running number
 -- kept per company, bill type and prefix
 create table sys_billid(

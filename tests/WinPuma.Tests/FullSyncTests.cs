@@ -22,14 +22,6 @@ namespace WinPuma.Tests
         readonly ITestOutputHelper output;
         public FullSyncTests(ITestOutputHelper output) { this.output = output; }
 
-        static readonly string Stubs = Path.GetFullPath(Path.Combine(NoName.ApplicationPath, "../../../../../stubs/HQServer/bin/out"));
-
-        static void Stub(string args)
-        {
-            var info = new ProcessStartInfo("mono", "HQServer.exe " + args) { WorkingDirectory = Stubs, UseShellExecute = false };
-            using (var p = Process.Start(info)) { p.WaitForExit(); Assert.Equal(0, p.ExitCode); }
-        }
-
         public static SQLDbConnection Pos(string address)
         {
             var pos = new SQLDbConnection { ServerName = address, ServerPort = "3306", Logid = "root", LogPass = "<pos-db-password>", Database = "maxpos" };
@@ -46,22 +38,15 @@ namespace WinPuma.Tests
             return zg;
         }
 
-        static void LoadSamples()
-        {
-            Stub("load WinPuma.ini");
-            Stub("pos WinPuma.ini 127.0.0.2 010101");
-            Stub("pos WinPuma.ini 127.0.0.3 010102");
-        }
-
         // the other tests read the samples as stubs/start.sh leaves them
         public void Dispose()
         {
-            LoadSamples();
+            Samples.Load();
         }
 
         w_main Open()
         {
-            LoadSamples();
+            Samples.Load();
             using (var admin = TestDb.Connect("")) admin.Execute("drop database if exists puma; create database puma;");
 
             Program.opt = new OptionCarry(NoName.ApplicationPath + "\\WinPuma.ini");

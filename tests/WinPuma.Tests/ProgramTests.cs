@@ -27,12 +27,14 @@ namespace WinPuma.Tests
         [Fact]
         public void ASecondStartEndsWhileTheFirstRuns()
         {
+            // a killed start leaves its lock file behind, unlocked
             string lockfile = Path.Combine(NoName.ApplicationPath, "WinPuma.lck");
+            File.Delete(lockfile);
             using (Process first = Start())
             {
                 try
                 {
-                    for (int i = 0; i < 100 && !File.Exists(lockfile); i++) System.Threading.Thread.Sleep(100);
+                    for (int i = 0; i < 600 && !File.Exists(lockfile); i++) System.Threading.Thread.Sleep(100);
                     using (Process second = Start())
                     {
                         Assert.True(second.WaitForExit(20000));
@@ -42,7 +44,7 @@ namespace WinPuma.Tests
                 }
                 finally
                 {
-                    first.Kill();
+                    if (!first.HasExited) first.Kill();
                     first.WaitForExit();
                 }
             }

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
 using Jalmevik.Space;
 using Newtonsoft.Json;
@@ -109,6 +110,30 @@ namespace g
         public static string to_string(object value)
         {
             return JsonConvert.SerializeObject(value, new JsonSerializerSettings { DateFormatString = "yyyy-MM-dd HH:mm:ss" });
+        }
+
+        /// <summary>
+        /// JSON 对象转为 xdic (对象数组为 List&lt;xdic&gt;, 其余数组为 List&lt;object&gt;); 空文本为空 xdic
+        /// </summary>
+        public static xdic to_xdic(string json)
+        {
+            return json.Trim() == string.Empty ? new xdic() : (xdic)from_token(Newtonsoft.Json.Linq.JToken.Parse(json));
+        }
+
+        private static object from_token(Newtonsoft.Json.Linq.JToken token)
+        {
+            switch (token.Type)
+            {
+                case Newtonsoft.Json.Linq.JTokenType.Object:
+                    xdic dic = new xdic();
+                    foreach (var item in (Newtonsoft.Json.Linq.JObject)token) dic[item.Key] = from_token(item.Value);
+                    return dic;
+                case Newtonsoft.Json.Linq.JTokenType.Array:
+                    var items = token.Select(from_token).ToList();
+                    return items.All(item => item is xdic) ? (object)items.Cast<xdic>().ToList() : items;
+                default:
+                    return ((Newtonsoft.Json.Linq.JValue)token).Value;
+            }
         }
 
         /// <summary>

@@ -1085,7 +1085,7 @@ delete from db502276.sell_waste_day
             {
                 if (this.LogFile != string.Empty)
                 {
-                    using (System.IO.FileStream fs = new System.IO.FileStream(this.LogFile, System.IO.FileMode.OpenOrCreate))
+                    using (System.IO.FileStream fs = new System.IO.FileStream(this.LogFile, System.IO.FileMode.Append))
                     {
                         using (System.IO.StreamWriter sw = new System.IO.StreamWriter(fs, System.Text.Encoding.UTF8))
                         {

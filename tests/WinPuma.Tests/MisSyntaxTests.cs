@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using g;
+using Jalmevik.Data;
+using Jalmevik.Forest.Tools.ShopExchange;
+using Xunit;
+using Xunit.Abstractions;
+
+namespace WinPuma.Tests
+{
+    public class MisSyntaxTests
+    {
+        readonly ITestOutputHelper output;
+        public MisSyntaxTests(ITestOutputHelper output) { this.output = output; }
+
+        /// <summary>
+        /// The MIS's SQL Server, which cannot run here: answers each scalar query with the MIS's clock.
+        /// </summary>
+        class MisServer : IForestConnection
+        {
+            public readonly List<string> Asked = new List<string>();
+            public string DBMS { get; set; } = "MSS";
+            public string Database { get; set; } = "mis";
+            public string ErrorMessage => string.Empty;
+            public Exception ex => null;
+            public int IsCompleted => 1;
+            public bool IsConnected => true;
+            public void Open() { }
+            public void Open(string as_ini, string as_section) { }
+            public string GetString(string as_sql) { Asked.Add(as_sql); return "2024-05-06 07:08:09"; }
+            public string GetSQLResult(string as_sql) => GetString(as_sql);
+            public object GetSQLJSon(string as_sql) => throw new NotSupportedException();
+            public bool ExecuteSQL(string as_sql) => throw new NotSupportedException();
+            public bool ExecuteSQLTransaction(string as_sql) => throw new NotSupportedException();
+            public bool ExecuteProc(string as_sql) => throw new NotSupportedException();
+            public string GetServerBillid(string a, string b, string c) => throw new NotSupportedException();
+            public List<xdic> GetProcJson(string a, xdic rs) => throw new NotSupportedException();
+            public object GetQueryResult(xdic rs) => throw new NotSupportedException();
+            public List<string> SQLBuildMariaDBInsertFile(string a, string b, string c, string d, int e, string f = "", string g = "NO") => throw new NotSupportedException();
+        }
+
+        // MisType, the product's goods, barcode and stock tables ("" where the adapter has no such item)
+        public static readonly object[][] Adapters =
+        {
+            new object[] { "思迅", "t_bd_item_info", "t_bd_item_info", "t_im_branch_stock" },
+            new object[] { "新雅图", "t_bd_item_info", "t_bd_item_info", "t_im_branch_stock" },
+            new object[] { "易盛", "eCSpYWXX", "eCSpYWXX", "eCKcSPKCPCB" },
+            new object[] { "百威", "bi_t_item_info", "bi_t_item_info", "ic_t_branch_stock" },
+            new object[] { "银商通", "spda", "spdw", "" },
+            new object[] { "科脉", "bi_t_item_info", "bi_t_item_info", "ic_t_branch_stock" },
+            new object[] { "科脉V9", "bi_t_item_info", "bi_t_item_info", "ic_t_branch_stock" },
+            new object[] { "海地", "Commo_BaseInfo", "Commo_SaleCode", "Commo_StoreDetail" },
+            new object[] { "河南超旺", "dm_ypjbxx", "dm_barcode", "" },
+            new object[] { "九垠", "uv_spinfo", "Sp_YWXX", "KC_SPKCPCB" },
+            new object[] { "金和", "goods_inf", "goods_inf", "goods_stock" },
+        };
+
+        [Fact]
+        public void EachSqlServerAdapterReadsItsProductsTablesIntoTheTransfersTables()
+        {
+            string[] items = { "商品资料", "商品条码", "商品库存" };
+            string[] targets = { "commodity", "comm_barcode", "cur_stock" };
+            foreach (object[] adapter in Adapters)
+            {
+                var shopex = ShopExchange.GetShopExchange((string)adapter[0]) as ShopExchange;
+                for (int i = 0; i < items.Length; i++)
+                {
+                    string last = "2024-01-02 03:04:05", nd = "0", pre = "";
+                    string sql = shopex.GetShopExchangeSyntax(new MisServer(), "502276", items[i], ref last, ref nd, ref pre);
+                    string table = (string)adapter[i + 1];
+                    if (table == string.Empty) { Assert.Equal(string.Empty, sql); continue; }
+                    // the automatic transfer writes the rows into the table that the query's alias names
+                    Assert.Equal(targets[i], Jalmevik.base_function.gf_get_sqltable(sql).ToLower());
+                    Assert.Matches(@"(?i)\bfrom\s+" + table + @"\s+" + targets[i] + @"\b", sql);
+                    Assert.Contains("'502276'", sql);
+                }
+            }
+        }
+
+        [Fact]
+        public void WusoftReadsWhatChangedSinceTheLastDate()
+        {
+            var shopex = ShopExchange.GetShopExchange("WUSOFT") as ShopExchange;
+            string last = "2024-01-02 03:04:05", nd = "0", pre = "";
+            string sql = shopex.GetShopExchangeSyntax(new MisServer(), "502276", "商品资料", ref last, ref nd, ref pre);
+
+            Assert.Equal("commodity", Jalmevik.base_function.gf_get_sqltable(sql));
+            Assert.Contains("moditime>='2024-01-02 03:04:05'", sql);
+        }
+    }
+}
