@@ -21,3 +21,6 @@ create table db502276.contract_fee like mis.contract_fee;
 create table db502276.operator_pur(CORPID varchar(30) not null, OPERATOR varchar(20) not null, ORGAN varchar(16) null,
     TYPE varchar(20) not null, SUBAPP_ID varchar(60) not null, STATE varchar(10) not null default '正常',
     KD varchar(120) not null primary key);
+insert into db502276.cur_stock(corpid,organ,depart,code,amount,sum_cost,provider) values
+    ('502276','0101','010101','000001',300,240.00,'P001'),('502276','0101','010101','000002',50,400.00,'P001');
+insert into db502276.provider(corpid,code,name,jyfs,disc_type) values('502276','P001','示例饮料公司','经销','A'),('502276','P002','示例日化公司','联营','B');

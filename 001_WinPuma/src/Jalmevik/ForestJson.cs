@@ -60,7 +60,7 @@ namespace Jalmevik
         }
 
         /// <summary>
-        /// 一行(xdic/字典)或多行(列表)生成 insert/replace 语句, 每行一句
+        /// 一行(xdic/字典)或多行(列表)生成 insert/replace 语句, 每行一句, 只写行中有的列
         /// </summary>
         public static string to_sql(object data, string as_table, string as_type, string as_columns, string as_exclude, string as_end, int al_count = 0)
         {
@@ -70,9 +70,9 @@ namespace Jalmevik
             {
                 IDictionary dic = row as IDictionary;
                 if (dic == null) continue;
-                List<string> columns = ColumnList(dic.Keys.Cast<string>(), as_columns, as_exclude);
+                List<string> columns = ColumnList(dic.Keys.Cast<string>(), as_columns, as_exclude).FindAll(col => dic.Contains(col));
                 sb.Append(StatementHead(as_table, as_type, columns))
-                  .Append("(" + string.Join(",", columns.Select(col => sql_value(dic.Contains(col) ? dic[col] : null))) + ")")
+                  .Append("(" + string.Join(",", columns.Select(col => sql_value(dic[col]))) + ")")
                   .Append(as_end).AppendLine();
             }
             return sb.ToString();

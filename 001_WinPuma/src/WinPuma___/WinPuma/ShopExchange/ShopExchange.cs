@@ -1141,7 +1141,7 @@ delete from db502276.sell_waste_day
 		
 		public string Errmsg = string.Empty;
 
-        public xdicstring sys_config = null;
+        public xdicstring sys_config = new xdicstring();
 
         public string dropcolumn = "'nd','wokephone'";
         public string CommoditySql = string.Empty;
