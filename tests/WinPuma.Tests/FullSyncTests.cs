@@ -29,14 +29,6 @@ namespace WinPuma.Tests
             return pos;
         }
 
-        static HttpConnection Hq()
-        {
-            HttpConnection.ApplicationKey = "YOUR-APPLICATION-KEY";
-            var zg = new HttpConnection();
-            zg.Open(NoName.ApplicationPath + "\\WinPuma.ini", "ServerConfig");
-            zg.Database = "db502276";
-            return zg;
-        }
 
         // the other tests read the samples as stubs/start.sh leaves them
         public void Dispose()
@@ -54,7 +46,7 @@ namespace WinPuma.Tests
             Program.ShopCode = "0101";
             Program.MisType = "jalmevik";
             Program.TimerSencond = 3600;
-            Program.zg = Hq();
+            Program.zg = Samples.Hq();
             Program.zg.Connect();
             Program.sqlca = new SQLDbConnection();
             Program.sqlca.Open(NoName.ApplicationPath + "\\WinPuma.ini", "Main");
@@ -70,26 +62,17 @@ namespace WinPuma.Tests
             window.Show();
             window.timer.Change(-1, -1);
             window._timer.Change(-1, -1);
-            Until(() => window.Puma != null);
+            Samples.Until(() => window.Puma != null);
             return window;
         }
 
-        static void Until(Func<bool> done, int seconds = 30)
-        {
-            var watch = Stopwatch.StartNew();
-            while (!done() && watch.Elapsed.TotalSeconds < seconds)
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(50);
-            }
-        }
 
         // one beat of the main window's sync timer
         PosPuma Sync(w_main window)
         {
             window.TimerHandler(null);
             window.timer.Change(-1, -1);
-            Until(() => !window.Puma.IsWorking, 240);
+            Samples.Until(() => !window.Puma.IsWorking, 240);
             foreach (PosBase item in window.PosListBox.Items)
                 foreach (var log in item.Logs) output.WriteLine(item.Name + " " + log.message + " " + item.StatusInfo);
             return window.Puma;
@@ -113,7 +96,7 @@ namespace WinPuma.Tests
                         Assert.Equal("0", pos.GetString("select count(*) from sell_waste_day"));
                         Assert.Equal("0", pos.GetString("select count(*) from sys_lock"));
                     }
-                using (var zg = Hq())
+                using (var zg = Samples.Hq())
                 {
                     Assert.Equal("010101-sw-1,010101-sw-2,010102-sw-1,010102-sw-2", zg.GetString("select group_concat(kd order by kd) from sell_waste_day"));
                     Assert.Equal("2", zg.GetString("select count(*) from account_integral"));
@@ -134,7 +117,7 @@ namespace WinPuma.Tests
             var window = Open();
             try
             {
-                using (var zg = Hq())
+                using (var zg = Samples.Hq())
                     Assert.True(zg.ExecuteSQLTransaction("update commodity set moditime=now()-interval 1 day;update sell_data set moditime=now()-interval 1 day;update comm_barcode set moditime=now()-interval 1 day;"));
                 Sync(window);
                 Assert.Equal(WorkStatus.OK, Sync(window).Status);
@@ -142,7 +125,7 @@ namespace WinPuma.Tests
                 string before = Program.sqlca.GetString(copied);
                 string barcodes = Program.sqlca.GetString("select group_concat(barcode,' ',moditime) from comm_barcode");
 
-                using (var zg = Hq())
+                using (var zg = Samples.Hq())
                     Assert.True(zg.ExecuteSQLTransaction("update sell_data set price=1.60 where code='000001';"));
                 System.Threading.Thread.Sleep(1100);
                 Assert.Equal(WorkStatus.OK, Sync(window).Status);
@@ -167,7 +150,7 @@ namespace WinPuma.Tests
             try
             {
                 // 010102 answers ping at 127.0.0.4, where no database runs
-                using (var zg = Hq())
+                using (var zg = Samples.Hq())
                     Assert.True(zg.ExecuteSQLTransaction("update poslist set ipaddress='127.0.0.4' where posid='010102';"));
                 Sync(window);
                 Assert.Equal(WorkStatus.OK, Sync(window).Status);

@@ -16,19 +16,11 @@ namespace WinPuma.Tests
     /// </summary>
     public class HttpConnectionTests
     {
-        static HttpConnection Hq()
-        {
-            HttpConnection.ApplicationKey = "YOUR-APPLICATION-KEY";
-            var zg = new HttpConnection();
-            zg.Open(NoName.ApplicationPath + "\\WinPuma.ini", "ServerConfig");
-            zg.Database = "db502276";
-            return zg;
-        }
 
         [Fact]
         public void ReadsTheSampleRows()
         {
-            using (var zg = Hq())
+            using (var zg = Samples.Hq())
             {
                 var rows = zg.GetSQLJSon("select posid,ipaddress,type from poslist where type='Maxpos' order by posid") as List<xdic>;
 
@@ -41,7 +33,7 @@ namespace WinPuma.Tests
         [Fact]
         public void ATransactionWithAFailingStatementAppliesNoneAndReportsTheServersError()
         {
-            using (var zg = Hq())
+            using (var zg = Samples.Hq())
             {
                 string table = "t_" + Guid.NewGuid().ToString("N").Substring(0, 8);
                 Assert.True(zg.ExecuteSQL("create table " + table + "(id int primary key)"));
@@ -65,7 +57,7 @@ namespace WinPuma.Tests
         [Fact]
         public void BillNumbersComeFromTheServersRuleAndRunOn()
         {
-            using (var zg = Hq())
+            using (var zg = Samples.Hq())
             {
                 string first = zg.GetServerBillid("502276", "bill_test", "01DJ");
                 string second = zg.GetServerBillid("502276", "bill_test", "01DJ");
@@ -80,7 +72,7 @@ namespace WinPuma.Tests
         {
             string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
-            using (var zg = Hq())
+            using (var zg = Samples.Hq())
             using (var db = new TestDb("hqfiles"))
             {
                 db.Conn.Execute(new ExData_Function().TBCreateSQL("commodity"));

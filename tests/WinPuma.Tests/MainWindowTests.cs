@@ -18,36 +18,19 @@ namespace WinPuma.Tests
     /// </summary>
     public class MainWindowTests
     {
-        static HttpConnection Hq()
-        {
-            HttpConnection.ApplicationKey = "YOUR-APPLICATION-KEY";
-            var zg = new HttpConnection();
-            zg.Open(NoName.ApplicationPath + "\\WinPuma.ini", "ServerConfig");
-            zg.Database = "db502276";
-            return zg;
-        }
 
         static void AfterLicenceCheck(TestDb puma)
         {
             Program.CorpID = "502276";
             Program.ShopCode = "0101";
             Program.MisType = "jalmevik";
-            Program.zg = Hq();
+            Program.zg = Samples.Hq();
             Program.sqlca = puma.Conn;
             Program.SYS.corpid = Program.CorpID;
             Program.SYS.organ = Program.ShopCode;
             Program.SYS.name = Program.zg.GetString("select name from sys_organ where code='0101'");
         }
 
-        static void Until(Func<bool> done, int seconds)
-        {
-            var watch = Stopwatch.StartNew();
-            while (!done() && watch.Elapsed.TotalSeconds < seconds)
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(50);
-            }
-        }
 
         [Fact]
         public void TheMainWindowShowsPumaFirstAndOneItemPerPos()
@@ -56,14 +39,14 @@ namespace WinPuma.Tests
             {
                 // the shop's poslist as Mis2Puma downloads it
                 puma.Conn.Execute(new ExData_Function().TBCreateSQL("poslist"));
-                var files = Hq().SQLBuildMariaDBInsertFile("select * from poslist", "", System.IO.Path.GetTempFileName(), "replace", 100);
+                var files = Samples.Hq().SQLBuildMariaDBInsertFile("select * from poslist", "", System.IO.Path.GetTempFileName(), "replace", 100);
                 foreach (string file in files) Assert.True(puma.Conn.ExecuteSQLTransaction(Jalmevik.base_function.ReadAllFormatText(file)));
                 AfterLicenceCheck(puma);
 
                 var window = new w_main();
                 window.Show();
                 window.timer.Change(-1, -1);   // the full sync is another test's
-                Until(() => window.PosListBox.Items.Count == 3, 30);
+                Samples.Until(() => window.PosListBox.Items.Count == 3, 30);
 
                 var items = window.PosListBox.Items.Cast<PosBase>().ToList();
                 Assert.IsType<PosPuma>(items[0]);

@@ -22,18 +22,10 @@ namespace WinPuma.Tests
         public ServerCallsTests() { Samples.Load(); }
         public void Dispose() { Samples.Load(); }
 
-        static HttpConnection Hq()
-        {
-            HttpConnection.ApplicationKey = "YOUR-APPLICATION-KEY";
-            var zg = new HttpConnection();
-            zg.Open(NoName.ApplicationPath + "\\WinPuma.ini", "ServerConfig");
-            zg.Database = "db502276";
-            return zg;
-        }
 
         static IEnumerable<IForestConnection> Connections()
         {
-            yield return Hq();
+            yield return Samples.Hq();
             yield return TestDb.Connect("db502276");
         }
 
@@ -49,7 +41,7 @@ namespace WinPuma.Tests
         public void PushedBillsLandWithTheServersBillNumbers()
         {
             var shopex = Prinelix();
-            using (var zg = Hq())
+            using (var zg = Samples.Hq())
             {
                 var sale = new xdic("selldate", DateTime.Now, "posid", "010101", "receipt", "0007", "client", "C0010001", "returngoods", 1,
                     "salesitems", new object[] { new xdic("code", "000001", "barcode", "6901234500011", "amount", 2, "sum_sell", 3.00m, "price", 1.50m) },
@@ -84,7 +76,7 @@ namespace WinPuma.Tests
                 Assert.Equal(new[] { "000001 矿泉水 24", "000002 方便面 10" },
                     lines.Select(row => row.GetString("code") + " " + row.GetString("name") + " " + row.GetInt32("amount")));
             }
-            using (var zg = Hq())
+            using (var zg = Samples.Hq())
             {
                 Assert.Equal("0101DB0001", shopex.GetBillFromServer(zg, new xdic("bill_type", "未复核调拨单")).Single().GetString("id"));
                 shopex.bill_treasurer(zg, new xdic("bill_type", "商品调拨单", "id", "0101DB0001", "operator", "1001"));
@@ -114,7 +106,7 @@ namespace WinPuma.Tests
                     var rows = xdic_ext.query(found, "reqData.CommodityInfo") as List<xdic>;
                     Assert.Equal(ask.Value, string.Join(",", rows.Select(row => row.GetString("code"))));
                 }
-                Assert.Throws<Exception>(() => shopex.GetCommodityList(Hq(), new xdic("reqData", new xdic("reqBarCode", "000001"))));
+                Assert.Throws<Exception>(() => shopex.GetCommodityList(Samples.Hq(), new xdic("reqData", new xdic("reqBarCode", "000001"))));
             }
         }
 
@@ -159,7 +151,7 @@ namespace WinPuma.Tests
         [Fact]
         public void ServerListsComeFromTheirServers()
         {
-            using (var zg = Hq())
+            using (var zg = Samples.Hq())
             {
                 Assert.Equal(new[] { "0001", "0101" }, Prinelix().GetServerList(zg).Select(row => row.GetString("code")));
                 var server = Prinelix().GetCurrentServerInfo(zg);
@@ -173,7 +165,7 @@ namespace WinPuma.Tests
         [Fact]
         public void SysProfileListsComeFromTheConnectionItsCallerSets()
         {
-            using (var zg = Hq())
+            using (var zg = Samples.Hq())
             {
                 var profile = new sys_profile { hc = zg, organ = "0101", organ_code = "0101", receid = "1001" };
                 Assert.Equal(new[] { "010101" }, profile.sys_depart.Select(row => row.GetString("code")));
