@@ -51,7 +51,9 @@ namespace WinPuma.Tests
             Samples.Load();
             try
             {
-                Directory.CreateDirectory(NoName.ApplicationPath + "\\logs");
+                // the folders that Program's initapp makes
+                Directory.CreateDirectory(Jalmevik.Forest.WinPuma.Program.LogsPath);
+                Directory.CreateDirectory(Jalmevik.Forest.WinPuma.Program.TempPath);
                 using (var db = TestDb.Connect(""))
                     db.ExecuteTransaction(@"update mis.commodity set moditime=now()-interval 1 day;
                         update mis.comm_barcode set moditime=now()-interval 1 day;

@@ -86,7 +86,7 @@ namespace Jalmevik
             string ls_path = NoName.ApplicationPath + "\\temp\\";
             if (!Directory.Exists(ls_path)) Directory.CreateDirectory(ls_path);
             List<string> files = BuildInsertFile(dr, as_table, as_type, as_columns, as_exclude,
-                ls_path + as_table + "_" + DateTime.Now.Ticks, al_count, false);
+                ls_path + as_table + "_" + Guid.NewGuid().ToString("N"), al_count, false);
             return string.Join(";", files);
         }
 
