@@ -18,8 +18,13 @@ mono "$hq/HQServer.exe" load "$hq/WinPuma.ini"
 mono "$hq/HQServer.exe" pos "$hq/WinPuma.ini" 127.0.0.2 010101
 mono "$hq/HQServer.exe" pos "$hq/WinPuma.ini" 127.0.0.3 010102
 port=$(sed -n 's/^Port=//p' "$hq/WinPuma.ini" | tr -d '\r')
-pkill -f "HQServer.exe serve" || true
+# end only the stand-in that this checkout started before
+if [ -f "$hq/serve.pid" ]; then
+    pid=$(cat "$hq/serve.pid")
+    kill "$pid" 2>/dev/null && timeout 10 tail --pid="$pid" -f /dev/null || true
+fi
 nohup mono "$hq/HQServer.exe" serve "$hq/WinPuma.ini" >"$hq/serve.log" 2>&1 &
+echo $! >"$hq/serve.pid"
 for _ in $(seq 30); do
     (echo >"/dev/tcp/127.0.0.1/$port") 2>/dev/null && break
     sleep 1

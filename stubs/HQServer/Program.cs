@@ -3,6 +3,8 @@
 // port of WinPuma.ini [ServerConfig] Port, and runs each request's SQL for real on the MariaDB that
 // WinPuma.ini [Main] names, in the database the request names (unpointx when it names none).
 // Answer: {"ok":true,"columns":[...],"rows":[[...]],"affected":n} or {"ok":false,"error":"<MariaDB's error>"}.
+// `invoke` of StartSuspProcess (PosPuma asks the HQ server to start its own thread that sends suspended orders
+// down) gets a bare acknowledgement: that thread lives inside the HQ server, and this stand-in does not rebuild it.
 //   HQServer.exe load  WinPuma.ini   creates the sample HQ: db502276 with the PUMA tables (ExData_Function)
 //                                     and hq.sql's HQ-only tables, sample company, shop, goods and POS rows;
 //                                     exchange (exchange.sql); and a sample MIS of the prinelix kind: mis (mis.sql)

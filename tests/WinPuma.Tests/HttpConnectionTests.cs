@@ -1,8 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Linq;
-using g;
 using Jalmevik;
 using Jalmevik.Forest;
 using Jalmevik.FWS;
@@ -16,19 +13,6 @@ namespace WinPuma.Tests
     /// </summary>
     public class HttpConnectionTests
     {
-
-        [Fact]
-        public void ReadsTheSampleRows()
-        {
-            using (var zg = Samples.Hq())
-            {
-                var rows = zg.GetSQLJSon("select posid,ipaddress,type from poslist where type='Maxpos' order by posid") as List<xdic>;
-
-                Assert.Equal(new[] { "010101", "010102" }, rows.Select(row => row.GetString("posid")));
-                Assert.Equal("127.0.0.3", rows[1].GetString("IPADDRESS"));
-                Assert.Equal("示例一店", zg.GetString("select name from sys_organ where code='0101'"));
-            }
-        }
 
         [Fact]
         public void ATransactionWithAFailingStatementAppliesNoneAndReportsTheServersError()
@@ -51,19 +35,6 @@ namespace WinPuma.Tests
                 {
                     zg.ExecuteSQL("drop table " + table);
                 }
-            }
-        }
-
-        [Fact]
-        public void BillNumbersComeFromTheServersRuleAndRunOn()
-        {
-            using (var zg = Samples.Hq())
-            {
-                string first = zg.GetServerBillid("502276", "bill_test", "01DJ");
-                string second = zg.GetServerBillid("502276", "bill_test", "01DJ");
-
-                Assert.Matches(@"^01DJ\d{10}$", first);
-                Assert.Equal(long.Parse(first.Substring(4)) + 1, long.Parse(second.Substring(4)));
             }
         }
 

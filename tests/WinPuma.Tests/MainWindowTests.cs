@@ -80,16 +80,17 @@ namespace WinPuma.Tests
             using (var pos = new TestDb("posrows"))
             {
                 var ex = new ExData_Function();
-                puma.Conn.Execute(ex.TBCreateSQL("comm_barcode"));
-                pos.Conn.Execute(ex.TBCreateSQL("comm_barcode"));
-                puma.Conn.Execute("insert into comm_barcode(corpid,barcode,code,remark) values('502276','6901','000001','new'),('502276','6902','000002',null)");
-                pos.Conn.Execute("insert into comm_barcode(corpid,barcode,code,remark) values('502276','6901','000009','old')");
+                puma.Conn.Execute(ex.TBCreateSQL("seller"));
+                pos.Conn.Execute(ex.TBCreateSQL("seller"));
+                // seller's key is (CORPID, CODE): both rows share CORPID
+                puma.Conn.Execute("insert into seller(corpid,organ,code,name,remark) values('502276','0101','S01','张三','new'),('502276','0101','S02','李四',null)");
+                pos.Conn.Execute("insert into seller(corpid,organ,code,name,remark) values('502276','0101','S01','王五','old')");
                 AfterLicenceCheck(puma);
 
-                string sql = new PumaExchange().GetPosUpdateSQL(puma.Conn, "010101", "comm_barcode", new DateTime(2000, 1, 1));
+                string sql = new PumaExchange().GetPosUpdateSQL(puma.Conn, "010101", "seller", new DateTime(2000, 1, 1));
                 Assert.True(pos.Conn.ExecuteSQLTransaction(sql), pos.Conn.ErrorMessage);
 
-                string all = "select corpid,barcode,code,remark from comm_barcode order by barcode";
+                string all = "select corpid,organ,code,name,remark from seller order by code";
                 Assert.Equal(puma.Conn.GetSQLResult(all), pos.Conn.GetSQLResult(all));
             }
         }

@@ -13,11 +13,11 @@ namespace WinPuma.Tests
 {
     public class ProgramTests
     {
-        static Process Start(string args = "")
+        static Process Start(string args = "", string dir = null)
         {
             var info = new ProcessStartInfo("mono", "WinPuma.exe " + args)
             {
-                WorkingDirectory = NoName.ApplicationPath,
+                WorkingDirectory = dir ?? NoName.ApplicationPath,
                 UseShellExecute = false,
             };
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
@@ -47,6 +47,56 @@ namespace WinPuma.Tests
                     if (!first.HasExited) first.Kill();
                     first.WaitForExit();
                 }
+            }
+        }
+
+        [Fact]
+        public void AnUpdatePackageIsFetchedByOneStartInstalledByTheNextAndNotAgain()
+        {
+            string app = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            string source = app + "_source";
+            Directory.CreateDirectory(app);
+            Directory.CreateDirectory(source);
+            foreach (string file in Directory.GetFiles(NoName.ApplicationPath))
+                File.Copy(file, Path.Combine(app, Path.GetFileName(file)));
+            File.WriteAllText(Path.Combine(app, "WinPuma.ini"), File.ReadAllText(Path.Combine(app, "WinPuma.ini")).Replace("[Main]", "[Main]\r\nUpdatePath=" + source));
+            using (var zip = System.IO.Compression.ZipFile.Open(Path.Combine(source, "WinPuma.zip"), System.IO.Compression.ZipArchiveMode.Create))
+            {
+                System.IO.Compression.ZipFileExtensions.CreateEntryFromFile(zip, Path.Combine(app, "WinPuma.exe"), "WinPuma.exe");
+                System.IO.Compression.ZipFileExtensions.CreateEntryFromFile(zip, Path.Combine(app, "WinPuma.ini"), "readme.txt");
+            }
+            string package = Path.Combine(app, "update", "WinPuma.zip"), readme = Path.Combine(app, "readme.txt"), logs = Path.Combine(app, "logs");
+            // each start runs on to initapp (which makes logs) and the licence dialog; it is ended there
+            Action<Process> toInitapp = start =>
+            {
+                for (int i = 0; i < 600 && !Directory.Exists(logs); i++) System.Threading.Thread.Sleep(100);
+                Assert.True(Directory.Exists(logs));
+                if (!start.HasExited) start.Kill();
+                start.WaitForExit();
+                Process.Start("pkill", "-f " + app).WaitForExit();   // a start that the update started again
+                Directory.Delete(logs, true);
+            };
+            try
+            {
+                toInitapp(Start("", app));
+                Assert.True(File.Exists(package));
+                Assert.False(File.Exists(readme));
+
+                toInitapp(Start("", app));   // installs, then starts again
+                Assert.True(File.Exists(readme));
+                Assert.True(File.Exists(Path.Combine(app, "WinPuma.exe.old")));
+                Assert.False(File.Exists(package));
+
+                File.Delete(readme);
+                toInitapp(Start("", app));
+                Assert.False(File.Exists(package));
+                Assert.False(File.Exists(readme));
+            }
+            finally
+            {
+                Process.Start("pkill", "-f " + app).WaitForExit();
+                Directory.Delete(app, true);
+                Directory.Delete(source, true);
             }
         }
 

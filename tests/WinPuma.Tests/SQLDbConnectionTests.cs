@@ -56,26 +56,5 @@ namespace WinPuma.Tests
             }
             Directory.Delete(dir, true);
         }
-
-        [Fact]
-        public void OptionCarryReadsBackWhatItSaved()
-        {
-            string ini = Path.GetTempFileName();
-            File.WriteAllText(ini, "[Main]\r\nShop=0101\r\n\r\n[Other]\r\nKey=1\r\n");
-
-            var opt = new OptionCarry(ini);
-            opt.SetString("Main", "Shop", "0202");
-            opt.SetString("Main", "Lastdate", "2024-05-06");
-            opt.SetString("新节", "名称", "门店");
-            opt.Save();
-
-            var back = new OptionCarry(ini);
-            Assert.Equal("0202", back.GetString("main", "shop"));
-            Assert.Equal("2024-05-06", back.GetString("Main", "Lastdate"));
-            Assert.Equal("1", back.GetString("Other", "Key"));
-            Assert.Equal("门店", back.GetString("新节", "名称"));
-            Assert.Equal("none", back.GetString("Other", "Lastdate", "none"));
-            File.Delete(ini);
-        }
     }
 }

@@ -122,7 +122,7 @@ namespace Jalmevik
         }
 
         /// <summary>
-        /// 有更新包 update\程序名.zip 时解压覆盖程序目录, 重新启动并返回 false; 否则返回 true
+        /// 有更新包 update\程序名.zip 时解压覆盖程序目录, 程序文件时间记为安装时间(同一包不再取), 重新启动并返回 false; 否则返回 true
         /// </summary>
         public static bool AutoUpdate()
         {
@@ -139,6 +139,7 @@ namespace Jalmevik
                     Directory.CreateDirectory(Path.GetDirectoryName(ls_file));
                     System.IO.Compression.ZipFileExtensions.ExtractToFile(entry, ls_file, true);
                 }
+            File.SetLastWriteTime(ls_exe, DateTime.Now);
             File.Delete(ls_package);
             System.Diagnostics.Process.Start(ls_exe, string.Join(" ", Environment.GetCommandLineArgs().Skip(1)));
             return false;

@@ -316,11 +316,11 @@ namespace Jalmevik.Data
         }
 
         /// <summary>
-        /// 表的主键列, 无主键时为 as_default (另开连接查询, 本连接可能正在读数据)
+        /// 表的主键列 (逗号分隔), 无主键时为 as_default (另开连接查询, 本连接可能正在读数据)
         /// </summary>
         public string GetTableKeycolumn(string as_tbname, string as_default)
         {
-            string ls_sql = string.Format("select column_name from information_schema.key_column_usage where table_schema=database() and table_name='{0}' and constraint_name='PRIMARY' order by ordinal_position",
+            string ls_sql = string.Format("select group_concat(column_name order by ordinal_position) from information_schema.key_column_usage where table_schema=database() and table_name='{0}' and constraint_name='PRIMARY'",
                 as_tbname.Replace("'", "''"));
             string ls_key;
             using (SQLDbConnection meta = (SQLDbConnection)Clone()) ls_key = meta.GetString(ls_sql);
@@ -334,10 +334,11 @@ namespace Jalmevik.Data
         {
             StringBuilder sb = new StringBuilder();
             string[] names = Enumerable.Range(0, dr.FieldCount).Select(dr.GetName).ToArray();
-            int li_key = Array.FindIndex(names, name => string.Equals(name, as_key, StringComparison.OrdinalIgnoreCase));
+            string[] keys = as_key.Split(',');
+            int[] li_keys = keys.Select(key => Array.FindIndex(names, name => string.Equals(name, key, StringComparison.OrdinalIgnoreCase))).ToArray();
             while (dr.Read())
             {
-                sb.AppendFormat("delete from {0} where {1}={2};\r\n", as_tbname, as_key, ForestJson.sql_value(dr.GetValue(li_key)));
+                sb.AppendFormat("delete from {0} where {1};\r\n", as_tbname, string.Join(" and ", keys.Select((key, i) => key + "=" + ForestJson.sql_value(dr.GetValue(li_keys[i])))));
                 sb.AppendFormat("insert into {0}({1}) values ({2});\r\n", as_tbname, string.Join(",", names),
                     string.Join(",", Enumerable.Range(0, dr.FieldCount).Select(i => ForestJson.sql_value(dr.GetValue(i)))));
             }
