@@ -80,17 +80,17 @@ namespace WinPuma.Tests
             using (var pos = new TestDb("posrows"))
             {
                 var ex = new ExData_Function();
-                puma.Conn.Execute(ex.TBCreateSQL("seller"));
-                pos.Conn.Execute(ex.TBCreateSQL("seller"));
-                // seller's key is (CORPID, CODE): both rows share CORPID
-                puma.Conn.Execute("insert into seller(corpid,organ,code,name,remark) values('502276','0101','S01','张三','new'),('502276','0101','S02','李四',null)");
-                pos.Conn.Execute("insert into seller(corpid,organ,code,name,remark) values('502276','0101','S01','王五','old')");
+                puma.Conn.Execute(ex.TBCreateSQL("code_list"));
+                pos.Conn.Execute(ex.TBCreateSQL("code_list"));
+                // code_list's key is the unique index PK_CODE_LIST (CORPID, CLASS, CODE), not its primary key ND: both rows share CORPID and CLASS
+                puma.Conn.Execute("insert into code_list(corpid,class,code,name) values('502276','01','0001','现金'),('502276','01','0002','银行卡')");
+                pos.Conn.Execute("insert into code_list(corpid,class,code,name) values('502276','01','0001','旧')");
                 AfterLicenceCheck(puma);
 
-                string sql = new PumaExchange().GetPosUpdateSQL(puma.Conn, "010101", "seller", new DateTime(2000, 1, 1));
+                string sql = new PumaExchange().GetPosUpdateSQL(puma.Conn, "010101", "code_list", new DateTime(2000, 1, 1));
                 Assert.True(pos.Conn.ExecuteSQLTransaction(sql), pos.Conn.ErrorMessage);
 
-                string all = "select corpid,organ,code,name,remark from seller order by code";
+                string all = "select corpid,class,code,name from code_list order by code";
                 Assert.Equal(puma.Conn.GetSQLResult(all), pos.Conn.GetSQLResult(all));
             }
         }

@@ -316,25 +316,26 @@ namespace Jalmevik.Data
         }
 
         /// <summary>
-        /// 表的主键列 (逗号分隔), 无主键时为 as_default (另开连接查询, 本连接可能正在读数据)
+        /// 表的唯一键 (列逗号分隔, 键分号分隔): 唯一索引 PK_表名, 主键, 其余唯一索引, 最后 as_default (另开连接查询, 本连接可能正在读数据)
         /// </summary>
         public string GetTableKeycolumn(string as_tbname, string as_default)
         {
-            string ls_sql = string.Format("select group_concat(column_name order by ordinal_position) from information_schema.key_column_usage where table_schema=database() and table_name='{0}' and constraint_name='PRIMARY'",
+            string ls_sql = string.Format(@"select group_concat(k order by (case when lower(index_name)=lower('PK_{0}') then 0 when index_name='PRIMARY' then 1 else 2 end),index_name separator ';') from
+                (select index_name,group_concat(column_name order by seq_in_index) as k from information_schema.statistics where table_schema=database() and table_name='{0}' and non_unique=0 group by index_name) u",
                 as_tbname.Replace("'", "''"));
             string ls_key;
             using (SQLDbConnection meta = (SQLDbConnection)Clone()) ls_key = meta.GetString(ls_sql);
-            return ls_key == string.Empty ? as_default : ls_key;
+            return ls_key == string.Empty ? as_default : ls_key + ";" + as_default;
         }
 
         /// <summary>
-        /// 每行按主键先删后插的语句
+        /// 每行按 as_key 中第一个列都已读出的键先删后插的语句
         /// </summary>
         public string DataReaderToDeleteAndInsertSQL(IDataReader dr, string as_tbname, string as_key)
         {
             StringBuilder sb = new StringBuilder();
             string[] names = Enumerable.Range(0, dr.FieldCount).Select(dr.GetName).ToArray();
-            string[] keys = as_key.Split(',');
+            string[] keys = as_key.Split(';').Select(key => key.Split(',')).First(key => key.All(name => names.Contains(name, StringComparer.OrdinalIgnoreCase)));
             int[] li_keys = keys.Select(key => Array.FindIndex(names, name => string.Equals(name, key, StringComparison.OrdinalIgnoreCase))).ToArray();
             while (dr.Read())
             {

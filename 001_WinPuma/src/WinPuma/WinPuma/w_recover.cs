@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using g;
 using Jalmevik.Data;
@@ -34,7 +35,8 @@ namespace Jalmevik.Forest.WinPuma
             Controls.Add(bar);
             init.Click += (sender, e) => DatabaseInit();
             rebuild.Click += (sender, e) => RebuildPosTable(PosBox.SelectedIndex, TableBox.SelectedItem as string);
-            TableBox.Items.AddRange(new ExData_Function("MAXPOS").DataList.ToArray());
+            ExData_Function maxposdata = new ExData_Function("MAXPOS");
+            TableBox.Items.AddRange(maxposdata.DataList.Where(tb => maxposdata.MakeDataSQL(string.Empty, string.Empty, string.Empty, tb, string.Empty, string.Empty) != string.Empty).ToArray());
 
             string ls_ini = NoName.ApplicationPath + "\\" + NoName.ModuleFileName + ".ini";
             OptionCarry opt = new OptionCarry(ls_ini);
