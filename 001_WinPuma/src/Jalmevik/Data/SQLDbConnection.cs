@@ -335,11 +335,11 @@ namespace Jalmevik.Data
         {
             StringBuilder sb = new StringBuilder();
             string[] names = Enumerable.Range(0, dr.FieldCount).Select(dr.GetName).ToArray();
-            string[] keys = as_key.Split(';').Select(key => key.Split(',')).First(key => key.All(name => names.Contains(name, StringComparer.OrdinalIgnoreCase)));
-            int[] li_keys = keys.Select(key => Array.FindIndex(names, name => string.Equals(name, key, StringComparison.OrdinalIgnoreCase))).ToArray();
+            int[] li_keys = as_key.Split(';').Select(key => key.Split(',').Select(column => Array.FindIndex(names, name => string.Equals(name, column, StringComparison.OrdinalIgnoreCase))).ToArray())
+                .First(key => !key.Contains(-1));
             while (dr.Read())
             {
-                sb.AppendFormat("delete from {0} where {1};\r\n", as_tbname, string.Join(" and ", keys.Select((key, i) => key + "=" + ForestJson.sql_value(dr.GetValue(li_keys[i])))));
+                sb.AppendFormat("delete from {0} where {1};\r\n", as_tbname, string.Join(" and ", li_keys.Select(i => names[i] + "=" + ForestJson.sql_value(dr.GetValue(i)))));
                 sb.AppendFormat("insert into {0}({1}) values ({2});\r\n", as_tbname, string.Join(",", names),
                     string.Join(",", Enumerable.Range(0, dr.FieldCount).Select(i => ForestJson.sql_value(dr.GetValue(i)))));
             }
