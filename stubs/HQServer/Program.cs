@@ -11,7 +11,7 @@
 //   HQServer.exe serve WinPuma.ini   serves requests until killed
 //   HQServer.exe pos WinPuma.ini ADDRESS POSID
 //                                     creates a POS terminal's database maxpos on the MariaDB at ADDRESS (user and
-//                                     password as PosPuma names them): the MAXPOS tables and pos.sql's sample sales
+//                                     password of WinPuma.ini [POS], as PosPuma reads them): the MAXPOS tables and pos.sql's sample sales
 using System;
 using System.Collections.Generic;
 using System.Data.Common;
@@ -81,8 +81,8 @@ namespace HQServer
             {
                 conn.ServerName = address;
                 conn.ServerPort = "3306";
-                conn.Logid = "root";
-                conn.LogPass = "<pos-db-password>";
+                conn.Logid = new OptionCarry(ini).GetString("POS", "Logid");
+                conn.LogPass = new OptionCarry(ini).GetString("POS", "LogPass");
                 conn.Execute("drop database if exists maxpos; create database maxpos;");
                 conn.Database = "maxpos";
                 conn.Open();

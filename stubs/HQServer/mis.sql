@@ -28,7 +28,7 @@ create table provider_price(CORPID varchar(30) not null, PROVIDER varchar(10) no
     PRICE decimal(12,2) null, MODITIME timestamp not null default current_timestamp on update current_timestamp,
     primary key(provider, code));
 create table specicost_info(CORPID varchar(30) not null, BILLID varchar(30) not null, ORGAN varchar(16) null,
-    CODE varchar(16) not null, PRICE decimal(12,2) null, STARTDATE datetime null, ENDDATE datetime null,
+    CODE varchar(16) not null, PROVIDER varchar(10) null, SPEC_COSTPRICE decimal(12,4) null, STARTDATE datetime null, ENDDATE datetime null,
     MODITIME timestamp not null default current_timestamp on update current_timestamp, primary key(billid, code));
 create table personnel(CORPID varchar(30) not null, CODE varchar(20) not null primary key, NAME varchar(30) null,
     PASSWORD varchar(60) null, SEX varchar(4) null, ID_TYPE varchar(10) null, ID_CARD varchar(30) null,

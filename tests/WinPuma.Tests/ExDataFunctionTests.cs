@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
+using g;
 using Jalmevik.Data;
 using Jalmevik.Forest;
 using Xunit;
@@ -47,6 +48,11 @@ namespace WinPuma.Tests
                         failed.Add(table + ": " + db.Conn.ErrorMessage);
                 }
                 Assert.Empty(failed);
+
+                // a company downloads its own cashiers' rights only
+                db.Conn.Execute("insert into receiver(corpid,code,name,kd) values('100001','1001','张三','1001'),('100002','2001','李四','2001')");
+                var rights = db.Conn.GetSQLJSon(ex.MakeDataSQL("100001", "0101", "0101", "receiver_pur", "2000-01-01 00:00:00", "2030-01-01 00:00:00")) as List<xdic>;
+                Assert.Equal(new[] { "1001" }, rights.Select(row => row.GetString("code")));
             }
         }
 
@@ -56,9 +62,14 @@ namespace WinPuma.Tests
             using (var db = new TestDb("maxpos"))
             {
                 Build(db.Conn, "MAXPOS");
+                // an older POS: its sales items have no ISPLU and TARE yet, its card backup no KD
+                db.Conn.ExecuteTransaction("alter table salesitems drop column tare, drop column isplu; alter table salesitems_bak drop column tare, drop column isplu; alter table account_card_bak drop column kd;");
                 ExData_Function.ue_maxpos_database_upgrade(db.Conn);
                 Assert.Equal(3, db.Conn.GetInt64("select datetime_precision from information_schema.columns where table_schema=database() and table_name='salesitems' and column_name='selldate'"));
                 Assert.True(db.Conn.Exists("select 1 from information_schema.columns where table_schema=database() and table_name='salesitems' and column_name='QFLAG'"));
+                string columns = "select group_concat(column_name order by table_name,ordinal_position) from information_schema.columns where table_schema=database() and table_name in ('salesitems','salesitems_bak') and column_name in ('selltype','isplu','tare')";
+                Assert.Equal("SELLTYPE,ISPLU,TARE,SELLTYPE,ISPLU,TARE", db.Conn.GetString(columns).ToUpper());
+                Assert.Equal(50, db.Conn.GetInt64("select character_maximum_length from information_schema.columns where table_schema=database() and table_name='account_card_bak' and column_name='kd'"));
             }
         }
 
@@ -68,17 +79,21 @@ namespace WinPuma.Tests
             using (var db = new TestDb("datadel"))
             {
                 var ex = new ExData_Function("PUMA");
-                foreach (string table in new[] { "comm_barcode", "d_datadel", "sh_tld", "pop_info" })
+                foreach (string table in new[] { "comm_barcode", "d_datadel", "sh_tld", "pop_info", "integral_info" })
                     db.Conn.Execute(ex.TBCreateSQL(table));
                 db.Conn.ExecuteTransaction(@"insert into comm_barcode(corpid,code,barcode) values('100001','C1','6900001'),('100001','C1','6900002');
+                    insert into integral_info(corpid,billid,code,kd) values('100001','JF01','C1','k1'),('100001','JF02','C1','k2');
                     insert into d_datadel(id,corpid,tbname,code,depart,state,moditime,kd) values
                         ('1','100001','comm_barcode','6900001','',1,'2024-05-01','d1'),
-                        ('2','100001','comm_barcode','6900002','',1,'2024-04-01','d2');");
+                        ('2','100001','comm_barcode','6900002','',1,'2024-04-01','d2'),
+                        ('3','100001','integral_info','k1','',1,'2024-05-01','d3'),
+                        ('4','100001','pop_info','k2','',1,'2024-05-01','d4');");
 
                 string sql = ExData_Function.d_datadel(db.Conn, "2024-04-30 00:00:00").ToString();
                 db.Conn.ExecuteTransaction(sql);
 
                 Assert.Equal("6900002", db.Conn.GetSQLResult("select barcode from comm_barcode"));
+                Assert.Equal("k2", db.Conn.GetSQLResult("select kd from integral_info"));
             }
         }
     }

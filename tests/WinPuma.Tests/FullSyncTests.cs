@@ -24,7 +24,7 @@ namespace WinPuma.Tests
 
         public static SQLDbConnection Pos(string address)
         {
-            var pos = new SQLDbConnection { ServerName = address, ServerPort = "3306", Logid = "root", LogPass = "<pos-db-password>", Database = "maxpos" };
+            var pos = new SQLDbConnection { ServerName = address, ServerPort = "3306", Logid = Program.opt.GetString("POS", "Logid"), LogPass = Program.opt.GetString("POS", "LogPass"), Database = "maxpos" };
             pos.Open();
             return pos;
         }

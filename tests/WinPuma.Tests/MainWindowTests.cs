@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Windows.Forms;
 using g;
+using Jalmevik;
 using Jalmevik.FWS;
 using Jalmevik.Forest;
 using Jalmevik.Forest.WinPuma;
@@ -21,6 +22,7 @@ namespace WinPuma.Tests
 
         static void AfterLicenceCheck(TestDb puma)
         {
+            Program.opt = new OptionCarry(NoName.ApplicationPath + "\\WinPuma.ini");
             Program.CorpID = "502276";
             Program.ShopCode = "0101";
             Program.MisType = "jalmevik";

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using g;
 using Jalmevik.Data;
 using Jalmevik.Forest.Tools.ShopExchange;
@@ -74,6 +75,22 @@ namespace WinPuma.Tests
                     Assert.Matches(@"(?i)\bfrom\s+" + table + @"\s+" + targets[i] + @"\b", sql);
                     Assert.Contains("'502276'", sql);
                 }
+            }
+        }
+
+        [Fact]
+        public void KmExportsEachExtraBarcodeWhenAnItemLacksOne()
+        {
+            var shopex = ShopExchange.GetShopExchange("科脉") as ShopExchange;
+            string last = "2024-01-02 03:04:05", nd = "0", pre = "";
+            string sql = shopex.GetShopExchangeSyntax(new MisServer(), "502276", "商品条码", ref last, ref nd, ref pre);
+            // the query is plain SQL: it runs on MariaDB as on the MIS's SQL Server
+            using (var mis = new TestDb("km"))
+            {
+                mis.Conn.ExecuteTransaction(@"create table bi_t_item_info(item_no varchar(20), item_subno varchar(20), barcode_no1 varchar(20), barcode_no2 varchar(20), barcode_no3 varchar(20));
+                    insert into bi_t_item_info values('690001','01',null,null,null),('690002','02','690021','690022','690023');");
+                var rows = mis.Conn.GetSQLJSon(sql) as List<xdic>;
+                Assert.Equal("01,02,690001,690002,690021,690022,690023", string.Join(",", rows.Select(row => row.GetString("barcode")).OrderBy(code => code)));
             }
         }
 

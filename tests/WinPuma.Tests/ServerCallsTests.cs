@@ -60,6 +60,11 @@ namespace WinPuma.Tests
                 Assert.Equal("0.8000", zg.GetString("select costprice from sell_chi where id='" + bill.GetString("id") + "'"));
                 Assert.Matches(@"^01DJ\d{10}$", zg.GetString("select id from commodity_req_fath where remark='REQ-7自动生成!'"));
                 Assert.Equal("单品 1", zg.GetString("select concat(nature,' ',ifstock) from commodity_req_chi where code='300001'"));   // P001 is 经销
+
+                // a long upload goes in batches, and one that fails is reported, the last as the others
+                string upload = string.Concat(Enumerable.Repeat("select '" + new string('x', 1000) + "';\r\n", 150));
+                Assert.True(shopex.UpdataToServer(zg, upload));
+                Assert.False(shopex.UpdataToServer(zg, upload + "insert into no_such_table values(1);\r\n"));
             }
         }
 
@@ -97,6 +102,7 @@ namespace WinPuma.Tests
                     { "6901234500035", "000003" },      // a barcode
                     { "@500028", "000002" },            // part of a barcode
                     { "#P001", "000001,000002" },       // a provider
+                    { "供应商=P001", "000001,000002" },  // a provider, named in Chinese
                     { "$02", "000003" },                // a category
                     { "方便", "000002" },                // part of a name
                 };
@@ -107,6 +113,14 @@ namespace WinPuma.Tests
                     Assert.Equal(ask.Value, string.Join(",", rows.Select(row => row.GetString("code"))));
                 }
                 Assert.Throws<Exception>(() => shopex.GetCommodityList(Samples.Hq(), new xdic("reqData", new xdic("reqBarCode", "000001"))));
+
+                // the request's own query, whose condition holds a subquery
+                var own = shopex.GetCommodityList(sc, new xdic("reqData", new xdic("reqBarCode", "000002"),
+                    "sql", "select commodity.code from commodity where commodity.code in (select code from comm_barcode)"));
+                Assert.Equal("000002", (xdic_ext.query(own, "reqData.CommodityInfo") as List<xdic>).Single().GetString("code"));
+                // the platform's goods window
+                var window = shopex.GetPlatformAPIJson(sc, new xdic("window", "commodityinfo", "appname", "fox", "txtInput", "方便"));
+                Assert.Equal("000002", window.Single().GetString("code"));
             }
         }
 
@@ -137,6 +151,8 @@ namespace WinPuma.Tests
                 Assert.Null(shopex.GetPushApplicationDataTime(hc, new xdic("organ", "0101", "type", "goods")));
                 shopex.SetPushApplicationDataTime(hc, "0101", "goods", "2024-05-06 07:08:09");
                 Assert.Equal("2024-05-06 07:08:09", shopex.GetPushApplicationDataTime(hc, new xdic("organ", "0101", "type", "goods")).GetString("lastdate"));
+                shopex.SetPushApplicationDataTime(hc, "0101", "men's", "2024-05-07 07:08:09");
+                Assert.Equal("2024-05-07 07:08:09", shopex.GetPushApplicationDataTime(hc, new xdic("organ", "0101", "type", "men's")).GetString("lastdate"));
                 Samples.Load();
             }
 

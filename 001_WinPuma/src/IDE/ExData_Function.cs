@@ -107,7 +107,7 @@ namespace Jalmevik.Forest
 							ls_sql = String.Format("delete pop_info from pop_info,d_datadel where d_datadel.moditime>='{0}' and d_datadel.tbname='pop_info' and d_datadel.state=1 and pop_info.kd=d_datadel.code;", ls_lastdate);
 							break;
 						case "integral_info":
-							ls_sql = String.Format("delete from integral_info where kd in (select code from d_datadel where d_datadel.tbname='pop_info' and d_datadel.moditime>='{0}' and state=1);", ls_lastdate);
+							ls_sql = String.Format("delete from integral_info where kd in (select code from d_datadel where d_datadel.tbname='integral_info' and d_datadel.moditime>='{0}' and state=1);", ls_lastdate);
 							break;
 						case "comm_barcode":
 							ls_sql = String.Format("delete comm_barcode from comm_barcode,d_datadel where d_datadel.tbname='comm_barcode' and d_datadel.moditime>='{0}' and d_datadel.state=1 and comm_barcode.barcode=d_datadel.code;", ls_lastdate);

@@ -304,6 +304,7 @@ namespace Jalmevik
         }
 
         static readonly Regex WhereTail = new Regex(@"\b(group\s+by|order\s+by|having|limit)\b", RegexOptions.IgnoreCase);
+        static readonly Regex Parens = new Regex(@"\((?>[^()]+|\((?<d>)|\)(?<-d>))*(?(d)(?!))\)");
 
         /// <summary>
         /// 给查询语句追加条件: as_where 以 and/or 开头时接在原条件后, 否则作为 where 条件
@@ -312,11 +313,13 @@ namespace Jalmevik
         {
             string ls_where = as_where.Trim();
             if (ls_where == string.Empty) return as_sql;
-            int li_from = as_sql.LastIndexOf(" from ", StringComparison.OrdinalIgnoreCase);
-            Match tail = WhereTail.Match(as_sql, Math.Max(li_from, 0));
+            // 括号内的子查询不算: 只看最外层的 from/where
+            string ls_top = Parens.Replace(as_sql, m => new string(' ', m.Length));
+            int li_from = ls_top.LastIndexOf(" from ", StringComparison.OrdinalIgnoreCase);
+            Match tail = WhereTail.Match(ls_top, Math.Max(li_from, 0));
             int li_tail = tail.Success ? tail.Index : as_sql.TrimEnd().TrimEnd(';').Length;
             string ls_head = as_sql.Substring(0, li_tail);
-            bool lb_haswhere = Regex.IsMatch(ls_head.Substring(Math.Max(li_from, 0)), @"\bwhere\b", RegexOptions.IgnoreCase);
+            bool lb_haswhere = Regex.IsMatch(ls_top.Substring(0, li_tail).Substring(Math.Max(li_from, 0)), @"\bwhere\b", RegexOptions.IgnoreCase);
             bool lb_join = Regex.IsMatch(ls_where, @"^(and|or)\b", RegexOptions.IgnoreCase);
             if (lb_join && !lb_haswhere) ls_where = "1=1 " + ls_where;
             else if (!lb_join && lb_haswhere) ls_where = "and " + ls_where;

@@ -195,15 +195,15 @@ select '{0}' as corpid, barcode_no2 as barcode,min(item_no) as code,min(item_no)
 where barcode_no2 is not null and barcode_no2<>'' 
 	and barcode_no2 not in (select item_no from bi_t_item_info)
 	and barcode_no2 not in (select item_subno from bi_t_item_info)
-	and barcode_no2 not in (select barcode_no1 from bi_t_item_info)
+	and barcode_no2 not in (select barcode_no1 from bi_t_item_info where barcode_no1 is not null)
 	group by barcode_no2
 union all
 select '{0}' as corpid, barcode_no3 as barcode,min(item_no) as code,min(item_no) as remark from bi_t_item_info comm_barcode
 where barcode_no3 is not null and barcode_no3<>'' 
 	and barcode_no3 not in (select item_no from bi_t_item_info)
 	and barcode_no3 not in (select item_subno from bi_t_item_info)
-	and barcode_no3 not in (select barcode_no1 from bi_t_item_info)
-	and barcode_no3 not in (select barcode_no2 from bi_t_item_info)
+	and barcode_no3 not in (select barcode_no1 from bi_t_item_info where barcode_no1 is not null)
+	and barcode_no3 not in (select barcode_no2 from bi_t_item_info where barcode_no2 is not null)
 	group by barcode_no3
 ", as_corpid, as_lastdate);
                     break;

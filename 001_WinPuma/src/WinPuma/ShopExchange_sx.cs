@@ -371,9 +371,9 @@ from t_pc_branch_price sell_data"
 					return_sql = string.Format(
 @"select 
 	'{0}' as corpid,
-	'ZDHT' + right('000000' + rtrim(provider_price.supcust_no),6) as id,
+	'ZDHT' + right(rtrim('000000' + (case when datalength(rtrim(provider_price.supcust_no))=4 then '1' when datalength(rtrim(provider_price.supcust_no))<4 then '2' else '' end) + provider_price.supcust_no),6) as id,
 	'' as organ,
-	right('000000' + rtrim(provider_price.supcust_no),6) as provider,
+	right(rtrim('000000' + (case when datalength(rtrim(provider_price.supcust_no))=4 then '1' when datalength(rtrim(provider_price.supcust_no))<4 then '2' else '' end) + provider_price.supcust_no),6) as provider,
 	provider_price.item_no as code,
 	(case when isnull(isnull(provider_price.top_price,provider_price.last_price),0)>999999 then 0 else isnull(isnull(provider_price.top_price,provider_price.last_price),0) end) as costprice,
 	0 as rate,

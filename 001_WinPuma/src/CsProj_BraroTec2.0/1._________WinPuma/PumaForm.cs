@@ -391,6 +391,7 @@ namespace Jalmevik.Forest.WinPuma
             }
 
             e.Graphics.DrawImage(buffer, e.Bounds.Left, e.Bounds.Top);
+            format.Dispose(); g.Dispose(); buffer.Dispose();
             e.DrawFocusRectangle();
         }
     }

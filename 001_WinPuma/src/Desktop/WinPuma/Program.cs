@@ -405,6 +405,7 @@ namespace Jalmevik.Forest.WinPuma
                     }
                     catch (System.Exception)
                     {
+                        sqlca = null;
                     }
                 }
                 finally

@@ -513,8 +513,8 @@ namespace Jalmevik.Forest.WinPuma
 					sqlpos.DBMS = "MariaDB";
 					sqlpos.ServerIP = (tc == 1) ? posip : posid;
 					sqlpos.ServerName = (tc == 1) ? posip : posid;
-					sqlpos.Logid = "root";
-					sqlpos.LogPass = "<pos-db-password>";
+					sqlpos.Logid = Program.opt.GetString("POS", "Logid");
+					sqlpos.LogPass = Program.opt.GetString("POS", "LogPass");
 					sqlpos.Database = "maxpos";
 					sqlpos.ServerPort = "3306";
 					try { sqlpos.Open(); break; }
@@ -597,13 +597,13 @@ namespace Jalmevik.Forest.WinPuma
 						}
 						finally
 						{
-							if (signal != null) signal.Set();
+							try { if (signal != null) signal.Set(); } catch (ObjectDisposedException) { }
 						}
 					})).Start();
 					if (!signal.WaitOne(1000 * 60 * 30))
 					{
 						ex1 = new WarningException("数据通讯超时!");
-						return;
+						throw ex1;
 					}
 				}
 				if (ex1 != null) throw ex1;
@@ -998,7 +998,8 @@ update vip_hmcx set statu=9 where statu=1 and moditime<'{0}';
 
 			//设置默认事务的SELLTIME为selldate
 			ls_tsql = "update sell_waste_day set selltime=selldate where selltime is null;" +
-				"update sell_waste_day set selltime=selldate where selltime<'2000-01-01';";
+				"update sell_waste_day set selltime=selldate where selltime<'2000-01-01';" +
+				"delete from sys_lock where recdate< date_add(now(),INTERVAL -5 minute);";
 			sqlpuma.ExecuteTransaction(ls_tsql);
 			//判断是否已经锁定了
 			if (sqlpuma.Exists("select 1 from sys_lock"))
@@ -1021,7 +1022,7 @@ update vip_hmcx set statu=9 where statu=1 and moditime<'{0}';
 			{
 				ls_tsql = "insert into sys_lock(recdate) values(now());";
 
-				ls_tsql = @"update account_integral set status=1 where status is null or status<>1;
+				ls_tsql += @"update account_integral set status=1 where status is null or status<>1;
 						update account_integral_comm set status=1 where status is null or status<>1;
 						update account_card set statu=1 where statu is null or statu<>1;
 						update account_card_tmp set statu=1 where statu is null or statu<>1;

@@ -361,12 +361,14 @@ group by sell_waste_day.code",organ,as_lastdate);
 					goto exit;
 				case "PROVIDER_PASS":
 					ls_syntax = string.Format("select * from provider_pass where moditime>=\'{1}\'", organ, as_lastdate);
-					break;
+					sb.AppendLine(ls_syntax);
+					goto exit;
 				case "扎帐信息":
 				case "扎账信息":
 				case "ACCDATE":
 					ls_syntax = string.Format("select * from accdate where moditime>=\'{1}\'", organ, as_lastdate);
-					break;
+					sb.AppendLine(ls_syntax);
+					goto exit;
 				default:
 			    	return string.Empty;
 			}
@@ -1852,8 +1854,8 @@ exit:
 			string ls_syntax=string.Empty;
 			ls_syntax = string.Format(@"insert into ms_updown(type,depart,tbname,moditime)
 				select 'PushApplicationData','{0}','{1}','2000-01-01' from system_config where code='MS'
-					and not exists(select 1 from ms_updown where depart='{0}' and type='PushApplicationData' and tbname='{1}');",as_organ,as_type);
-			ls_syntax += string.Format("update ms_updown set moditime='{2}' where type='PushApplicationData' and depart='{0}' and tbname='{1}';",as_organ,as_type,as_lastdate );
+					and not exists(select 1 from ms_updown where depart='{0}' and type='PushApplicationData' and tbname='{1}');",SqlText(as_organ),SqlText(as_type));
+			ls_syntax += string.Format("update ms_updown set moditime='{2}' where type='PushApplicationData' and depart='{0}' and tbname='{1}';",SqlText(as_organ),SqlText(as_type),SqlText(as_lastdate) );
 			if(!sc.ExecuteSQLTransaction(ls_syntax)) throw sqlca.ex;
 		}
 		/// <summary>
@@ -2049,6 +2051,7 @@ exit:
     FROM COMMODITY 
     WHERE COMMODITY.state<>'删除'
 order by commodity.code asc",sys_config["organ"]);
+					rs = GetCommodityList(hc, rs);
 					tempItems = xdic_ext.query(rs, "reqData.CommodityInfo") as  List<xdic>;
 					goto exit;
 				
@@ -2217,7 +2220,7 @@ order by commodity.code asc",sys_config["organ"]);
 						m=m.StartsWith("#")?m.Substring(1):m;
 						m=m.EndsWith("#")?m.Substring(0,m.Length-1):m;
 						m=m.ToLower().StartsWith("provider=")?m.Substring(9):m;
-						m=m.StartsWith("供应商=")?m.Substring(5):m;
+						m=m.StartsWith("供应商=")?m.Substring(4):m;
 						where=string.Format(" and (commodity.provider='{0}' or exists(select 1 from provider_price where provider_price.provider='{0}' and provider_price.code=commodity.code)) ",m);
 						limit=10000;
 					}else if(m.Length>1 && ((m.StartsWith("$") || m.EndsWith("$")) && m.gf_posdegree("$")==1 || m.StartsWith("sort=") || m.StartsWith("类别=")) || m.StartsWith("商品类别="))

@@ -88,13 +88,13 @@ namespace Jalmevik.Forest
             str = "select 1 from information_schema.columns where table_schema=database() and table_name='salesitems' and column_name='tare'";
             if (!data.Exists(str))
             {
-                str = "ALTER TABLE salesitems ADD COLUMN TARE NUMERIC(12,4) NULL AFTER ISPLU;";
+                str = "ALTER TABLE salesitems ADD COLUMN IF NOT EXISTS ISPLU int default 0 not null AFTER selltype, ADD COLUMN TARE NUMERIC(12,4) NULL AFTER ISPLU;";
                 data.Execute(str, new object[0]);
             }
             str = "select 1 from information_schema.columns where table_schema=database() and table_name='salesitems_bak' and column_name='tare'";
             if (!data.Exists(str))
             {
-                str = "ALTER TABLE salesitems_bak ADD COLUMN TARE NUMERIC(12,4) NULL AFTER ISPLU;";
+                str = "ALTER TABLE salesitems_bak ADD COLUMN IF NOT EXISTS ISPLU int default 0 not null AFTER selltype, ADD COLUMN TARE NUMERIC(12,4) NULL AFTER ISPLU;";
                 data.Execute(str, new object[0]);
             }
             str = "select CHARACTER_MAXIMUM_LENGTH from information_schema.columns where table_schema=database() and table_name='SELL_WASTE_DAY' and column_name='CARDID'";
@@ -790,8 +790,8 @@ namespace Jalmevik.Forest
                 str = "ALTER TABLE account_card CHANGE COLUMN KD KD VARCHAR(50) NOT NULL DEFAULT '';";
                 data.Execute(str, new object[0]);
             }
-            str = "select 1 from information_schema.columns where table_schema=database() and table_name='account_card_bak' and column_name='kd' and CHARACTER_MAXIMUM_LENGTH>=40";
-            if (!data.Exists(str))
+            str = "select 1 from information_schema.columns where table_schema=database() and table_name='account_card_bak' and column_name='kd' and CHARACTER_MAXIMUM_LENGTH<40";
+            if (data.Exists(str))
             {
                 str = "ALTER TABLE account_card_bak CHANGE COLUMN KD KD VARCHAR(50) NOT NULL DEFAULT '';";
                 data.Execute(str, new object[0]);

@@ -49,6 +49,7 @@ namespace Jalmevik.Forest.WinPuma
                 foreach (var ip in ips)
                 {
                     var signal = new AutoResetEvent(false);
+                    bool lb_connected = true;
                     var thread = new Thread
                     (
                         () =>
@@ -62,8 +63,8 @@ namespace Jalmevik.Forest.WinPuma
                                     sqlca.DBMS = "MariaDB";
                                     sqlca.ServerIP = ip;
                                     sqlca.ServerName = ip;
-                                    sqlca.Logid = "root";
-                                    sqlca.LogPass = "<db-password>";
+                                    sqlca.Logid = Program.opt.GetString("POS", "Logid");
+                                    sqlca.LogPass = Program.opt.GetString("POS", "LogPass");
                                     sqlca.Database = "maxpos";
                                     sqlca.ServerPort = "3306";
                                     sqlca.Open();
@@ -74,7 +75,7 @@ namespace Jalmevik.Forest.WinPuma
                             catch (Exception)
                             {
                                 //something error.
-                                lb_return = false;
+                                lb_connected = false;
                             }
                             finally
                             {
@@ -93,7 +94,8 @@ namespace Jalmevik.Forest.WinPuma
                     {
                         signal.Close();
                         signal = null;
-                        break;
+                        lb_return = lb_connected;
+                        if (lb_return) break;
                     }
                 }
 

@@ -39,7 +39,7 @@ namespace Jalmevik.Forest.WinPuma
             TableBox.Items.AddRange(maxposdata.DataList.Where(tb => maxposdata.MakeDataSQL(string.Empty, string.Empty, string.Empty, tb, string.Empty, string.Empty) != string.Empty).ToArray());
 
             string ls_ini = NoName.ApplicationPath + "\\" + NoName.ModuleFileName + ".ini";
-            OptionCarry opt = new OptionCarry(ls_ini);
+            OptionCarry opt = Program.opt = new OptionCarry(ls_ini);
             Program.CorpID = opt.GetString("Main", "corpid");
             Program.ShopCode = opt.GetString("Main", "Shop");
             try
@@ -93,8 +93,8 @@ namespace Jalmevik.Forest.WinPuma
                     sqlpos.DBMS = "MariaDB";
                     sqlpos.ServerName = sqlpos.ServerIP = pos.GetString("ipaddress");
                     sqlpos.ServerPort = "3306";
-                    sqlpos.Logid = "root";
-                    sqlpos.LogPass = "<pos-db-password>";
+                    sqlpos.Logid = Program.opt.GetString("POS", "Logid");
+                    sqlpos.LogPass = Program.opt.GetString("POS", "LogPass");
                     sqlpos.Database = "maxpos";
                     sqlpos.Open();
                     if (!sqlpos.ExecuteSQLTransaction("delete from " + as_item + ";\r\n" + ls_sql)) throw sqlpos.ex;

@@ -908,7 +908,7 @@ delete from db502276.sell_waste_day
 
                 if (updataSql.Length > 5) b = hc.ExecuteSQLTransaction(updataSql.ToString());
 
-                b = true;
+                if (updataSql.Length <= 5) b = true;
 
             }
             else

@@ -401,8 +401,8 @@ order by code", as_corpid, as_lastdate);
 	null as VALIDATE,
 	null as BUSDATE,
 	isnull((select (case when eCSjSJHTXX.HTLXID='01' then eCSjSJHTXX.ghsbh 
-				when eCSjSJHTXX.HTLXID='02' and not exists(select 1 from SJ_SJHTXX contract where contract.sjbh=cur_stock.sjbh and contract.HTLXID='01') then  eCSjSJHTXX.ghsbh
-				when eCSjSJHTXX.HTLXID='02' and exists(select 1 from SJ_SJHTXX contract where contract.sjbh=cur_stock.sjbh and contract.HTLXID='01') then substring(eCSjSJHTXX.ghsbh,1,1) + '2' + substring(eCSjSJHTXX.ghsbh,3,10)
+				when eCSjSJHTXX.HTLXID='02' and not exists(select 1 from SJ_SJHTXX contract where contract.ghsbh=eCSjSJHTXX.ghsbh and contract.HTLXID='01') then  eCSjSJHTXX.ghsbh
+				when eCSjSJHTXX.HTLXID='02' and exists(select 1 from SJ_SJHTXX contract where contract.ghsbh=eCSjSJHTXX.ghsbh and contract.HTLXID='01') then substring(eCSjSJHTXX.ghsbh,1,1) + '2' + substring(eCSjSJHTXX.ghsbh,3,10)
 				else eCSjSJHTXX.ghsbh
 			end) from SJ_SJHTXX eCSjSJHTXX where eCSjSJHTXX.sjbh=cur_stock.sjbh),'') as provider,
 	10 as PRIORITY,
