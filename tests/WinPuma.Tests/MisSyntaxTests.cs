@@ -95,6 +95,19 @@ namespace WinPuma.Tests
         }
 
         [Fact]
+        public void PrinelixExportsTheProviderPasswordsChangedSinceTheLastDate()
+        {
+            var shopex = ShopExchange.GetShopExchange("正禾软件") as ShopExchange;
+            string last = "2024-01-02 03:04:05", nd = "0", pre = "";
+            using (var mis = new TestDb("pass"))
+            {
+                mis.Conn.ExecuteTransaction("create table provider_pass(provider varchar(10), password varchar(60), moditime datetime); insert into provider_pass values('P001','x','2024-01-01'),('P002','y','2024-02-01');");
+                string sql = shopex.GetShopExchangeSyntax(mis.Conn, "502276", "PROVIDER_PASS", ref last, ref nd, ref pre);
+                Assert.Equal("P002", mis.Conn.GetString(sql));
+            }
+        }
+
+        [Fact]
         public void WusoftReadsWhatChangedSinceTheLastDate()
         {
             var shopex = ShopExchange.GetShopExchange("WUSOFT") as ShopExchange;
