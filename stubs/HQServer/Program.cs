@@ -77,12 +77,13 @@ namespace HQServer
 
         static int LoadPos(string address, string posid)
         {
+            OptionCarry opt = new OptionCarry(ini);
             using (SQLDbConnection conn = new SQLDbConnection())
             {
                 conn.ServerName = address;
                 conn.ServerPort = "3306";
-                conn.Logid = new OptionCarry(ini).GetString("POS", "Logid");
-                conn.LogPass = new OptionCarry(ini).GetString("POS", "LogPass");
+                conn.Logid = opt.GetString("POS", "Logid");
+                conn.LogPass = opt.GetString("POS", "LogPass");
                 conn.Execute("drop database if exists maxpos; create database maxpos;");
                 conn.Database = "maxpos";
                 conn.Open();
