@@ -8,7 +8,7 @@
 set -euo pipefail
 here=$(cd "$(dirname "$0")" && pwd)
 "$here/mariadb.sh" 127.0.0.1
-pospass=$(sed -n '/^\[POS\]/,/^\[/s/^LogPass=//p' "$here/../001_WinPuma/WinPuma.ini" | tr -d '\r')
+pospass=$(sed -n '/^\[POS\]/,/^\[/s/^LogPass=//p' "$here/../WinPuma/WinPuma.ini" | tr -d '\r')
 ROOT_PASS_127_0_0_2=$pospass ROOT_PASS_127_0_0_3=$pospass "$here/mariadb.sh" 127.0.0.2 127.0.0.3
 mariadb -h127.0.0.1 -uroot -pwinpuma -e "create database if not exists puma"
 
