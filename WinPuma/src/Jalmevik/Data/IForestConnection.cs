@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data.Common;
 using System.Linq;
 using System.Text.RegularExpressions;
 using g;
@@ -103,11 +102,5 @@ namespace Jalmevik.Data
     {
         public string name;
         public string CreateSQL;
-    }
-
-    public abstract class AniceeDbConnectionBase
-    {
-        public abstract DbDataReader GetReader(string as_sql);
-        public abstract bool Exists(string as_sql);
     }
 }

@@ -16,7 +16,7 @@ namespace Jalmevik.Data
     /// <summary>
     /// 数据库连接: MariaDB/MySQL (MySqlConnector), SQL Server (SqlClient), 其余按 ODBC
     /// </summary>
-    public class SQLDbConnection : AniceeDbConnectionBase, IForestConnection, IDisposable, ICloneable
+    public class SQLDbConnection : IForestConnection, IDisposable, ICloneable
     {
         public string DBMS { get; set; } = "MariaDB";
         public string ConnectionType { get; set; } = string.Empty;
@@ -354,7 +354,7 @@ namespace Jalmevik.Data
             return ForestJson.BuildInsertFile(dr, as_tbname, as_type, as_columns, as_exclude, as_file, al_count, as_single == "YES", as_dbms.ToUpper() == "MSS");
         }
 
-        public override DbDataReader GetReader(string as_sql)
+        public DbDataReader GetReader(string as_sql)
         {
             return Run(() => Command(as_sql).ExecuteReader());
         }
@@ -364,7 +364,7 @@ namespace Jalmevik.Data
             return GetReader(as_sql);
         }
 
-        public override bool Exists(string as_sql)
+        public bool Exists(string as_sql)
         {
             using (DbDataReader dr = GetReader(as_sql)) return dr.Read();
         }

@@ -119,7 +119,7 @@ namespace Jalmevik.Forest.WinPuma
             string ls_key = string.Empty;
             sqlText = exFun.MakeDataSQL(ls_corpId, ls_shopId, as_posid, as_item, ls_lastdate, ls_nowdate);
             sqlText = sqlpuma.FormatSQLSyntax(sqlText);
-            IDataReader dr = ((Jalmevik.Data.AniceeDbConnectionBase)sqlpuma).GetReader(sqlText);
+            IDataReader dr = sqlpuma.GetReader(sqlText);
             sqlText = string.Empty;
             ls_key = sqlpuma.GetTableKeycolumn(as_item, dr.GetName(0));
             sqlText = sqlpuma.DataReaderToDeleteAndInsertSQL(dr, as_item, ls_key);

@@ -673,7 +673,7 @@ where amount>0",
 			string as_cur="";
 			string ls_append=string.Empty;
 			as_cur="select 1 from sysobjects where name='t_sno_barcode' and type='U'";
-			if (((Jalmevik.Data.AniceeDbConnectionBase)sqlca).Exists(as_cur)) ls_append=",附加条码";
+			if (sqlca.Exists(as_cur)) ls_append=",附加条码";
 			return ShopExchangeList+ls_append;
 
 
