@@ -351,7 +351,7 @@ namespace Jalmevik.Forest.WinPuma
             var pos = Items[e.Index] as PosBase;
             g.FillRectangle(Brushes.White, rect);
 
-            var brush = pos is PosPos ? stateBrushes[(int)pos.State] : stateBrushes[5];
+            var brush = pos is PosPos ? stateBrushes[(int)pos.State] : stateBrushes[(int)PosState.OnLine];
             var bar = rect; bar.Offset(0, 1); bar.Height -= 2;
             g.FillRectangle(brush, bar);
 
