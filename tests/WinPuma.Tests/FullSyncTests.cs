@@ -41,7 +41,7 @@ namespace WinPuma.Tests
             Samples.Load();
             using (var admin = TestDb.Connect("")) admin.Execute("drop database if exists puma; create database puma;");
 
-            Program.opt = new OptionCarry(NoName.ApplicationPath + "\\WinPuma.ini");
+            Program.opt = new OptionCarry(AppInfo.ApplicationPath + "\\WinPuma.ini");
             Program.CorpID = "502276";
             Program.ShopCode = "0101";
             Program.MisType = "jalmevik";
@@ -49,7 +49,7 @@ namespace WinPuma.Tests
             Program.zg = Samples.Hq();
             Program.zg.Connect();
             Program.sqlca = new SQLDbConnection();
-            Program.sqlca.Open(NoName.ApplicationPath + "\\WinPuma.ini", "Main");
+            Program.sqlca.Open(AppInfo.ApplicationPath + "\\WinPuma.ini", "Main");
             Program.SYS.corpid = Program.CorpID;
             Program.SYS.organ = Program.ShopCode;
             Program.SYS.name = Program.zg.GetString("select name from sys_organ where code='0101'");

@@ -22,7 +22,7 @@ namespace WinPuma.Tests
 
         static void AfterLicenceCheck(TestDb puma)
         {
-            Program.opt = new OptionCarry(NoName.ApplicationPath + "\\WinPuma.ini");
+            Program.opt = new OptionCarry(AppInfo.ApplicationPath + "\\WinPuma.ini");
             Program.CorpID = "502276";
             Program.ShopCode = "0101";
             Program.MisType = "jalmevik";

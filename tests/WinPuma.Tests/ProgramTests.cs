@@ -17,7 +17,7 @@ namespace WinPuma.Tests
         {
             var info = new ProcessStartInfo("mono", "WinPuma.exe " + args)
             {
-                WorkingDirectory = dir ?? NoName.ApplicationPath,
+                WorkingDirectory = dir ?? AppInfo.ApplicationPath,
                 UseShellExecute = false,
             };
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
@@ -28,7 +28,7 @@ namespace WinPuma.Tests
         public void ASecondStartEndsWhileTheFirstRuns()
         {
             // a killed start leaves its lock file behind, unlocked
-            string lockfile = Path.Combine(NoName.ApplicationPath, "WinPuma.lck");
+            string lockfile = Path.Combine(AppInfo.ApplicationPath, "WinPuma.lck");
             File.Delete(lockfile);
             using (Process first = Start())
             {
@@ -57,7 +57,7 @@ namespace WinPuma.Tests
             string source = app + "_source";
             Directory.CreateDirectory(app);
             Directory.CreateDirectory(source);
-            foreach (string file in Directory.GetFiles(NoName.ApplicationPath))
+            foreach (string file in Directory.GetFiles(AppInfo.ApplicationPath))
                 File.Copy(file, Path.Combine(app, Path.GetFileName(file)));
             File.WriteAllText(Path.Combine(app, "WinPuma.ini"), File.ReadAllText(Path.Combine(app, "WinPuma.ini")).Replace("[Main]", "[Main]\r\nUpdatePath=" + source));
             using (var zip = System.IO.Compression.ZipFile.Open(Path.Combine(source, "WinPuma.zip"), System.IO.Compression.ZipArchiveMode.Create))
@@ -132,7 +132,7 @@ namespace WinPuma.Tests
         [Fact]
         public void StartUpStopsAtTheLicenceCheckOrAtAnUnreachableServer()
         {
-            string ini = File.ReadAllText(Path.Combine(NoName.ApplicationPath, "WinPuma.ini"));
+            string ini = File.ReadAllText(Path.Combine(AppInfo.ApplicationPath, "WinPuma.ini"));
 
             Assert.Equal("未正确配置服务器!", InitApp(ini));
             Assert.Equal("服务器连接失败", InitApp(ini.Replace("Port=7295", "Port=1")));
@@ -143,7 +143,7 @@ namespace WinPuma.Tests
         {
             HttpConnection.ApplicationKey = "YOUR-APPLICATION-KEY";
             Program.zg = new HttpConnection();
-            Program.zg.Open(NoName.ApplicationPath + "\\WinPuma.ini", "ServerConfig");
+            Program.zg.Open(AppInfo.ApplicationPath + "\\WinPuma.ini", "ServerConfig");
 
             string corpid = Program.GetCorpID(Jalmevik.base_function.GetLocalComputerName(), "127.0.0.1", Jalmevik.base_function.GetLocalMacList());
 

@@ -13,7 +13,7 @@ namespace WinPuma.Tests
     /// </summary>
     static class Samples
     {
-        static readonly string Stubs = Path.GetFullPath(Path.Combine(NoName.ApplicationPath, "../../../../../stubs/HQServer/bin/out"));
+        static readonly string Stubs = Path.GetFullPath(Path.Combine(AppInfo.ApplicationPath, "../../../../../stubs/HQServer/bin/out"));
 
         static void Stub(string args)
         {
@@ -28,7 +28,7 @@ namespace WinPuma.Tests
         {
             HttpConnection.ApplicationKey = "YOUR-APPLICATION-KEY";
             var zg = new HttpConnection();
-            zg.Open(NoName.ApplicationPath + "\\WinPuma.ini", "ServerConfig");
+            zg.Open(AppInfo.ApplicationPath + "\\WinPuma.ini", "ServerConfig");
             zg.Database = "db502276";
             return zg;
         }

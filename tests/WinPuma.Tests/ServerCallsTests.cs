@@ -161,7 +161,7 @@ namespace WinPuma.Tests
             json.organ_code = "t" + Guid.NewGuid().ToString("N").Substring(0, 6);
             json.SetPushApplicationDataTime(null, "0101", "goods", "2024-05-06 07:08:09");
             Assert.Equal("2024-05-06 07:08:09", json.GetPushApplicationDataTime(null, new xdic("organ", "0101")).GetString("Lastdate"));
-            File.Delete(NoName.ApplicationPath + "\\ini\\" + json.organ_code + ".ini");
+            File.Delete(AppInfo.ApplicationPath + "\\ini\\" + json.organ_code + ".ini");
         }
 
         [Fact]

@@ -21,14 +21,14 @@ namespace WinPuma.Tests
         readonly ITestOutputHelper output;
         public ShopExchangeTests(ITestOutputHelper output) { this.output = output; }
 
-        static readonly string Ini = NoName.ApplicationPath + "\\ShopExchange.ini";
+        static readonly string Ini = AppInfo.ApplicationPath + "\\ShopExchange.ini";
 
         ShopExchange Adapter(List<string> logs)
         {
             OptionCarry opt1 = new OptionCarry(Ini);
             var shopex = ShopExchange.GetShopExchange(opt1.GetString("ServerFrom", "MisType")) as ShopExchange;
             shopex.iniFile = Ini;
-            shopex.LogFile = NoName.ApplicationPath + "\\logs\\ShopExchange_test.log";
+            shopex.LogFile = AppInfo.ApplicationPath + "\\logs\\ShopExchange_test.log";
             shopex.hc = new SQLDbConnection();
             shopex.hc.Open(shopex.iniFile, "ServerTo");
             shopex.corpid = opt1.GetString("ServerTo", "corpid");
@@ -127,7 +127,7 @@ namespace WinPuma.Tests
         [Fact]
         public void TheJsonAdapterBuildsItsSelectsFromItsMapping()
         {
-            string mapping = NoName.ApplicationPath + "\\ShopExchange.json";
+            string mapping = AppInfo.ApplicationPath + "\\ShopExchange.json";
             File.WriteAllText(mapping, @"{ ""commodity_table"": ""goods"", ""commodity"": [
                 { ""name"": ""code"", ""target"": ""item_no"" },
                 { ""name"": ""name"", ""target"": ""item_name"" },
@@ -162,7 +162,7 @@ namespace WinPuma.Tests
                 shopex.sqlca.Open(Ini, "ServerFrom");
                 Jalmevik.FWS.HttpConnection.ApplicationKey = "YOUR-APPLICATION-KEY";
                 shopex.zgRemote = new Jalmevik.FWS.HttpConnection();
-                shopex.zgRemote.Open(NoName.ApplicationPath + "\\WinPuma.ini", "ServerConfig");
+                shopex.zgRemote.Open(AppInfo.ApplicationPath + "\\WinPuma.ini", "ServerConfig");
                 shopex.zgRemote.Database = "db502276";
                 shopex.corpid = "502276";
                 shopex.ab_showmsg = false;
@@ -177,7 +177,7 @@ namespace WinPuma.Tests
                     Assert.Equal("2000-01-01 00:00:00", db.GetString("select moditime from db502276.wlface where corpid='502276' and tbname='供应商资料'"));
                     Assert.Equal("3", db.GetString("select count(*) from db502276.wlface where tbname in ('商品资料','操作员列表','门店信息')"));
                 }
-                Assert.True(File.Exists(NoName.ApplicationPath + "\\Result\\provider_1.sql"));
+                Assert.True(File.Exists(AppInfo.ApplicationPath + "\\Result\\provider_1.sql"));
             }
             finally
             {

@@ -23,7 +23,7 @@ namespace WinPuma.Tests
         public static SQLDbConnection Connect(string database)
         {
             SQLDbConnection conn = new SQLDbConnection();
-            conn.Open(NoName.ApplicationPath + "\\WinPuma.ini", "Main");
+            conn.Open(AppInfo.ApplicationPath + "\\WinPuma.ini", "Main");
             conn.Database = database;
             conn.Open();
             return conn;

@@ -83,7 +83,7 @@ namespace Jalmevik
         /// </summary>
         public static string to_sql(IDataReader dr, string as_table, string as_type, string as_columns, string as_exclude, string as_end, int al_count)
         {
-            string ls_path = NoName.ApplicationPath + "\\temp\\";
+            string ls_path = AppInfo.ApplicationPath + "\\temp\\";
             if (!Directory.Exists(ls_path)) Directory.CreateDirectory(ls_path);
             List<string> files = BuildInsertFile(dr, as_table, as_type, as_columns, as_exclude,
                 ls_path + as_table + "_" + Guid.NewGuid().ToString("N"), al_count, false);

@@ -10,7 +10,7 @@ using Jalmevik.Space;
 
 namespace Jalmevik.Space
 {
-    public static class NoName
+    public static class AppInfo
     {
         /// <summary>
         /// 程序所在目录(无结尾分隔符)
@@ -110,7 +110,7 @@ namespace Jalmevik
     {
         private static string IniFile
         {
-            get { return NoName.ApplicationPath + "\\" + NoName.ModuleFileName + ".ini"; }
+            get { return AppInfo.ApplicationPath + "\\" + AppInfo.ModuleFileName + ".ini"; }
         }
 
         /// <summary>
@@ -126,7 +126,7 @@ namespace Jalmevik
         /// </summary>
         public static bool AutoUpdate()
         {
-            string ls_package = NoName.ApplicationPath + "\\update\\" + NoName.ModuleFileName + ".zip";
+            string ls_package = AppInfo.ApplicationPath + "\\update\\" + AppInfo.ModuleFileName + ".zip";
             if (!File.Exists(ls_package)) return true;
             string ls_exe = System.Reflection.Assembly.GetEntryAssembly().Location;
             if (File.Exists(ls_exe + ".old")) File.Delete(ls_exe + ".old");
@@ -135,7 +135,7 @@ namespace Jalmevik
                 foreach (System.IO.Compression.ZipArchiveEntry entry in zip.Entries)
                 {
                     if (entry.Name == string.Empty) continue;
-                    string ls_file = Path.Combine(NoName.ApplicationPath, entry.FullName);
+                    string ls_file = Path.Combine(AppInfo.ApplicationPath, entry.FullName);
                     Directory.CreateDirectory(Path.GetDirectoryName(ls_file));
                     System.IO.Compression.ZipFileExtensions.ExtractToFile(entry, ls_file, true);
                 }
@@ -151,11 +151,11 @@ namespace Jalmevik
         public static void GetUpdatePackage()
         {
             string ls_path = new OptionCarry(IniFile).GetString("Main", "UpdatePath");
-            string ls_source = Path.Combine(ls_path, NoName.ModuleFileName + ".zip");
+            string ls_source = Path.Combine(ls_path, AppInfo.ModuleFileName + ".zip");
             if (ls_path == string.Empty || !File.Exists(ls_source)) return;
             if (File.GetLastWriteTime(ls_source) <= File.GetLastWriteTime(System.Reflection.Assembly.GetEntryAssembly().Location)) return;
-            Directory.CreateDirectory(NoName.ApplicationPath + "\\update");
-            File.Copy(ls_source, NoName.ApplicationPath + "\\update\\" + NoName.ModuleFileName + ".zip", true);
+            Directory.CreateDirectory(AppInfo.ApplicationPath + "\\update");
+            File.Copy(ls_source, AppInfo.ApplicationPath + "\\update\\" + AppInfo.ModuleFileName + ".zip", true);
         }
 
         public static string GetLocalComputerName()

@@ -74,7 +74,7 @@ namespace g
     /// <summary>
     /// 单实例锁
     /// </summary>
-    class xlocker : Jalmevik.Space.xyz_locker
+    class xlocker : Jalmevik.Space.instance_locker
     {
         public bool @lock
         {
@@ -157,7 +157,7 @@ namespace g
         {
             try
             {
-                string ls_path = NoName.ApplicationPath + "\\logs";
+                string ls_path = AppInfo.ApplicationPath + "\\logs";
                 if (!Directory.Exists(ls_path)) Directory.CreateDirectory(ls_path);
                 File.AppendAllText(ls_path + "\\error_" + DateTime.Now.ToString("yyyyMMdd") + ".log",
                     DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " " + ex + "\r\n", Encoding.UTF8);

@@ -102,7 +102,7 @@ namespace Jalmevik.Data
         /// </summary>
         public void Open()
         {
-            if (Host == string.Empty) Load(NoName.ApplicationPath + "\\" + NoName.ModuleFileName + ".ini", "Main");
+            if (Host == string.Empty) Load(AppInfo.ApplicationPath + "\\" + AppInfo.ModuleFileName + ".ini", "Main");
             Close();
             try
             {

@@ -120,7 +120,7 @@ namespace Jalmevik.Forest.WinPuma
 				g.xdic icol = new g.xdic();
 				icol["corpid"] = Program.CorpID;
 				icol["oprtime"] = DateTime.Now;
-				icol["oprcode"] = NoName.ModuleFileName;
+				icol["oprcode"] = AppInfo.ModuleFileName;
 				icol["oprname"] = (obj as PosBase).Name;
 				icol["workstation"] = base_function.GetLocalComputerName();
 				icol["oprinfo"] = (obj as PosBase).StatusInfo;
@@ -272,7 +272,7 @@ namespace Jalmevik.Forest.WinPuma
 			string ls_pumago = string.Empty;
 			string ls_rt = string.Empty;
 			
-			string tmp_path = NoName.ApplicationPath + "\\temp\\Mis2Puma\\";
+			string tmp_path = AppInfo.ApplicationPath + "\\temp\\Mis2Puma\\";
 			if (!Directory.Exists(tmp_path)) Directory.CreateDirectory(tmp_path);
 
 			if (sqlca == null)
@@ -358,10 +358,10 @@ namespace Jalmevik.Forest.WinPuma
 				if (ls_pumago == string.Empty)
 					ls_pumago = string.Format("select * from {0} where moditime>='{1}'", tablename, last);
 
-				ls_file = NoName.ApplicationPath + "\\temp\\Mis2Puma\\" + tablename;
+				ls_file = AppInfo.ApplicationPath + "\\temp\\Mis2Puma\\" + tablename;
 				if (Program.IsDebugMode)
 				{
-					File.WriteAllText(NoName.ApplicationPath + "\\temp\\Mis2Puma\\" + DateTime.Now.Ticks.ToString() + tablename + "_sql.sql", ls_pumago + "\r\n\r\n", Encoding.Default);//停用Utf-8
+					File.WriteAllText(AppInfo.ApplicationPath + "\\temp\\Mis2Puma\\" + DateTime.Now.Ticks.ToString() + tablename + "_sql.sql", ls_pumago + "\r\n\r\n", Encoding.Default);//停用Utf-8
 					ls_file += DateTime.Now.Ticks.ToString();
 				}
 
@@ -634,7 +634,7 @@ namespace Jalmevik.Forest.WinPuma
 		private void puma2pos(PosPos pos, IForestConnection sqlpuma, SQLDbConnection sqlpos, string as_posid="")
 		{
 			string tmpsql = string.Empty, ls_pumago = string.Empty;
-			string tmp_path = NoName.ApplicationPath + "\\temp\\Puma2Pos\\"+as_posid+"\\";
+			string tmp_path = AppInfo.ApplicationPath + "\\temp\\Puma2Pos\\"+as_posid+"\\";
 			string last;
 			string now = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 			string tsql;

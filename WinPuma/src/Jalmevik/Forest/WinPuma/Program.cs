@@ -30,8 +30,8 @@ namespace Jalmevik.Forest.WinPuma
         public static OptionCarry opt = null;
         public static SQLDbConnection sqlca = null;
 
-        public static string LogsPath = NoName.ApplicationPath + "\\logs";
-        public static string TempPath = NoName.ApplicationPath + "\\temp";
+        public static string LogsPath = AppInfo.ApplicationPath + "\\logs";
+        public static string TempPath = AppInfo.ApplicationPath + "\\temp";
         public static bool IsUpdatePackageTimerRunning = false;
 
         public static bool IsDebugMode = false;
@@ -134,7 +134,7 @@ namespace Jalmevik.Forest.WinPuma
                     IsDebugMode = true;
                 }
             }
-            ls_ini = NoName.ApplicationPath + "\\" + NoName.ModuleFileName + ".ini";
+            ls_ini = AppInfo.ApplicationPath + "\\" + AppInfo.ModuleFileName + ".ini";
             opt = new OptionCarry(ls_ini);
 
             MisType = opt.GetString("Main", "MisType", "jalmevik");
@@ -158,7 +158,7 @@ namespace Jalmevik.Forest.WinPuma
                 try
                 {
                     timer.Change(-1, -1);
-                    string ls_ini1 = NoName.ApplicationPath + "\\ShopExchange.ini";
+                    string ls_ini1 = AppInfo.ApplicationPath + "\\ShopExchange.ini";
                     if (!File.Exists(ls_ini1))
                         return;
                     OptionCarry opt1 = new OptionCarry(ls_ini1);
@@ -173,7 +173,7 @@ namespace Jalmevik.Forest.WinPuma
                         {
                             n_ShopExchange = Jalmevik.Forest.Tools.ShopExchange.ShopExchange.GetShopExchange(ls_MisType) as Jalmevik.Forest.Tools.ShopExchange.ShopExchange;
                             n_ShopExchange.iniFile = ls_ini1;
-                            n_ShopExchange.LogFile = NoName.ApplicationPath + "\\logs\\ShopExchange_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".log";
+                            n_ShopExchange.LogFile = AppInfo.ApplicationPath + "\\logs\\ShopExchange_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".log";
                             try
                             {
                                 n_ShopExchange.hc = new SQLDbConnection();
@@ -231,7 +231,7 @@ namespace Jalmevik.Forest.WinPuma
                 }
             }
             files = base_function.GetDirectoryFileList(
-                NoName.ApplicationPath + "\\temp\\",
+                AppInfo.ApplicationPath + "\\temp\\",
                 "*.*",
                 SearchOption.AllDirectories
             );
@@ -364,7 +364,7 @@ namespace Jalmevik.Forest.WinPuma
             }
             if (ShopCode == string.Empty)
             {
-                File.WriteAllText(NoName.ApplicationPath + "\\logs\\error.txt", ls_sql, Encoding.Default);
+                File.WriteAllText(AppInfo.ApplicationPath + "\\logs\\error.txt", ls_sql, Encoding.Default);
                 throw new System.Exception("系统配置错误!");
             }
             wb.SetStatus("正在初始化系统....");
@@ -475,7 +475,7 @@ namespace Jalmevik.Forest.WinPuma
         public static void SendMessage(string strText)
         {
             IntPtr windowHandle = IntPtr.Zero;
-            string str = NoName.ModuleFileName;
+            string str = AppInfo.ModuleFileName;
             Process[] processesByName = null;
             COPYDATASTRUCT lParam;
             lParam.dwData = 0;
@@ -485,7 +485,7 @@ namespace Jalmevik.Forest.WinPuma
 
             IntPtr myHandle = System.Diagnostics.Process.GetCurrentProcess().Handle;
             int myId = System.Diagnostics.Process.GetCurrentProcess().Id;
-            ini_file = NoName.ApplicationPath + "\\" + NoName.ModuleFileName + ".ini";
+            ini_file = AppInfo.ApplicationPath + "\\" + AppInfo.ModuleFileName + ".ini";
             if (File.Exists(ini_file))
             {
                 try

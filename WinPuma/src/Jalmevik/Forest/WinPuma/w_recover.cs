@@ -38,7 +38,7 @@ namespace Jalmevik.Forest.WinPuma
             ExData_Function maxposdata = new ExData_Function("MAXPOS");
             TableBox.Items.AddRange(maxposdata.DataList.Where(tb => maxposdata.MakeDataSQL(string.Empty, string.Empty, string.Empty, tb, string.Empty, string.Empty) != string.Empty).ToArray());
 
-            string ls_ini = NoName.ApplicationPath + "\\" + NoName.ModuleFileName + ".ini";
+            string ls_ini = AppInfo.ApplicationPath + "\\" + AppInfo.ModuleFileName + ".ini";
             OptionCarry opt = Program.opt = new OptionCarry(ls_ini);
             Program.CorpID = opt.GetString("Main", "corpid");
             Program.ShopCode = opt.GetString("Main", "Shop");

@@ -369,7 +369,7 @@ namespace Jalmevik.Forest.Tools.ShopExchange
 						{
 							dr = odr;
 							
-							as_path = NoName.ApplicationPath + "\\Result\\";
+							as_path = AppInfo.ApplicationPath + "\\Result\\";
 							if (!System.IO.Directory.Exists(as_path)) System.IO.Directory.CreateDirectory(as_path);
 							
 							ls_tbname = base_function.gf_get_sqltable(str,0).Replace("\r\n","")
@@ -565,11 +565,11 @@ namespace Jalmevik.Forest.Tools.ShopExchange
 
                     Log("开始读取" + as_tbname + "......");
 
-                    System.IO.File.WriteAllText(NoName.ApplicationPath+"\\temp\\"+as_tbname + ".sql", ls_shopitem);
+                    System.IO.File.WriteAllText(AppInfo.ApplicationPath+"\\temp\\"+as_tbname + ".sql", ls_shopitem);
 
                     using (System.Data.Common.DbDataReader dr = sqlFrom.GetReader(ls_shopitem))
                     {
-                        as_path = NoName.ApplicationPath + "\\Result\\";
+                        as_path = AppInfo.ApplicationPath + "\\Result\\";
                         if (!System.IO.Directory.Exists(as_path)) System.IO.Directory.CreateDirectory(as_path);
 
                         try
@@ -720,7 +720,7 @@ delete from db502276.sell_waste_day
 
                     using (System.Data.Common.DbDataReader dr = (sqlTo as SQLDbConnection).GetReader(ls_sql))
                     {
-                        as_path = NoName.ApplicationPath + "\\temp\\";
+                        as_path = AppInfo.ApplicationPath + "\\temp\\";
                         if (!System.IO.Directory.Exists(as_path)) System.IO.Directory.CreateDirectory(as_path);
                         try
                         {
@@ -975,7 +975,7 @@ delete from db502276.sell_waste_day
 
 		public virtual xdic GetPushApplicationDataTime(IForestConnection sc, xdic rs)
 		{
-            string ini_path = NoName.ApplicationPath + "\\ini\\";
+            string ini_path = AppInfo.ApplicationPath + "\\ini\\";
             string ls_lastdate=string.Empty;
 			
             if (!System.IO.Directory.Exists(ini_path)) System.IO.Directory.CreateDirectory(ini_path);
@@ -989,7 +989,7 @@ delete from db502276.sell_waste_day
 
         public virtual void SetPushApplicationDataTime(IForestConnection sc, string as_organ, string as_type, string as_lastdate)
         {
-            string ini_path = NoName.ApplicationPath + "\\ini\\";
+            string ini_path = AppInfo.ApplicationPath + "\\ini\\";
             string ls_lastdate = string.Empty;
             
             if (!System.IO.Directory.Exists(ini_path)) System.IO.Directory.CreateDirectory(ini_path);

@@ -6,7 +6,7 @@ namespace Jalmevik.Forest.Tools.ShopExchange
 {
     public class ShopExchange_json : ShopExchange
     {
-        g.xdic p = g.xjson.to_xdic(Jalmevik.base_function.ReadAllFormatText(Jalmevik.Space.NoName.ApplicationPath + "\\ShopExchange.json"));
+        g.xdic p = g.xjson.to_xdic(Jalmevik.base_function.ReadAllFormatText(Jalmevik.Space.AppInfo.ApplicationPath + "\\ShopExchange.json"));
         public virtual string ConvertFromShopExchange(string as_item)
         {
             var ls_result = string.Empty;

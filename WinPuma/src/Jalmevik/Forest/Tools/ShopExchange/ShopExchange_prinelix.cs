@@ -141,7 +141,7 @@ namespace  Jalmevik.Forest.Tools.ShopExchange
 			    case "OPERATOR_PUR":
 			    case "操作员权限":
 					ls_table="OPERATOR_PUR";
-					ls_where_dw=(NoName.ModuleFileName.ToLower()=="shopexchange" || NoName.ModuleFileName.ToLower()=="datamove") ? "" : " and OPERATOR_PUR.type in ('Pecker','fox') " ;			        
+					ls_where_dw=(AppInfo.ModuleFileName.ToLower()=="shopexchange" || AppInfo.ModuleFileName.ToLower()=="datamove") ? "" : " and OPERATOR_PUR.type in ('Pecker','fox') " ;			        
 					break;				
 				case "CUR_STOCK":
 				case "商品库存":
@@ -412,7 +412,7 @@ group by sell_waste_day.code",organ,as_lastdate);
 			     	break;				     						                            		
 		     }
 		     if(as_sqlpre!=string.Empty) ls_where+= as_sqlpre;
-		    if((as_name=="OPERATOR_PUR" || as_name=="操作员权限" ) && NoName.ModuleFileName.ToLower()!="datamove") ls_column=ls_column.ToLower().Replace(",moditime,",",concat(type,',',operator,',',subapp_id) as kd,");
+		    if((as_name=="OPERATOR_PUR" || as_name=="操作员权限" ) && AppInfo.ModuleFileName.ToLower()!="datamove") ls_column=ls_column.ToLower().Replace(",moditime,",",concat(type,',',operator,',',subapp_id) as kd,");
 			ls_column=ls_column.ToLower().Replace(",moditime,",",");
 			ls_column=ls_column.Replace(",corpid,",string.Format(",'{0}' as corpid,",as_corpid));
 			ls_column=ls_column.Substring(1,ls_column.Length-2);
@@ -1328,7 +1328,7 @@ where PERSONNEL.moditime>='{0}' and PERSONNEL.type='用户'", lastdate);
 			lb_ok=hc.ExecuteSQLTransaction(sb.ToString());
 		    if(!lb_ok)
 		    {
-                File.WriteAllText(NoName.ApplicationPath+"\\temp\\" + ls_kd  + ".sql", sb.ToString(),System.Text.Encoding.Default);
+                File.WriteAllText(AppInfo.ApplicationPath+"\\temp\\" + ls_kd  + ".sql", sb.ToString(),System.Text.Encoding.Default);
 		    	throw hc.ex??new Exception(hc.ErrorMessage);
 		    }
 		    return lb_ok;
@@ -1377,7 +1377,7 @@ where PERSONNEL.moditime>='{0}' and PERSONNEL.type='用户'", lastdate);
 						chi["kd"]=base_function.GenerateGUID().ToLower();
 						chi["tick"]=100;
 						
-						if(chi.GetDecimal("amount")>0 && chi.GetDecimal("sum_sell")<0 || chi.GetDecimal("amount")<0 && chi.GetDecimal("sum_sell")>0)File.WriteAllText(NoName.ApplicationPath + "\\logs\\errsave_" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + ".txt", xjson.to_string(row));
+						if(chi.GetDecimal("amount")>0 && chi.GetDecimal("sum_sell")<0 || chi.GetDecimal("amount")<0 && chi.GetDecimal("sum_sell")>0)File.WriteAllText(AppInfo.ApplicationPath + "\\logs\\errsave_" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + ".txt", xjson.to_string(row));
 					}
 
 					ls_syntax=ForestJson.to_sql(row["salesitems"],hc.Database+".sell_chi","","corpid,id,code,barcode,amount,costprice,spec_costprice,price,client_price,batch_price,remark,kd,tick","",";");

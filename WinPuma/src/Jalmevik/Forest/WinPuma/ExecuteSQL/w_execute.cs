@@ -37,7 +37,7 @@ namespace Jalmevik.Forest.WinPuma.ExecuteSQL
             KeyDown += (sender, e) => { if (e.KeyCode == Keys.F5) Run(SqlBox.Text); };
             try
             {
-                sqlca.Open(NoName.ApplicationPath + "\\" + NoName.ModuleFileName + ".ini", "Main");
+                sqlca.Open(AppInfo.ApplicationPath + "\\" + AppInfo.ModuleFileName + ".ini", "Main");
                 Status.Text = "已连接: " + sqlca.ServerName + "/" + sqlca.Database;
             }
             catch (Exception ex)
@@ -72,7 +72,7 @@ namespace Jalmevik.Forest.WinPuma.ExecuteSQL
         public int Dump(string as_sql)
         {
             string ls_table = base_function.gf_get_sqltable(as_sql);
-            var files = sqlca.SQLBuildMariaDBInsertFile(as_sql, ls_table, NoName.ApplicationPath + "\\temp\\dump_" + ls_table, "replace", 10000);
+            var files = sqlca.SQLBuildMariaDBInsertFile(as_sql, ls_table, AppInfo.ApplicationPath + "\\temp\\dump_" + ls_table, "replace", 10000);
             Status.Text = files == null ? "错误: " + sqlca.ErrorMessage : "已导出: " + string.Join(", ", files);
             return files == null ? -1 : files.Count;
         }

@@ -1,8 +1,8 @@
 namespace Jalmevik.Space
 {
-    class xyz_locker
+    class instance_locker
     {
-        ~xyz_locker()
+        ~instance_locker()
         {
             if (fs != null)
             {
@@ -21,7 +21,7 @@ namespace Jalmevik.Space
         public bool get_lock()
         {
             if (fs != null) return false;
-            filepath = Jalmevik.Space.NoName.ModuleFileName + ".lck";
+            filepath = Jalmevik.Space.AppInfo.ModuleFileName + ".lck";
             try
             {
                 fs = System.IO.File.Open(filepath, System.IO.FileMode.Create, System.IO.FileAccess.Write, System.IO.FileShare.None);
