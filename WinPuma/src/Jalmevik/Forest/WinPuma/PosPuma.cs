@@ -547,13 +547,13 @@ namespace Jalmevik.Forest.WinPuma
 						ExData_Function.UpgradeDatabase(sqlpos, skiplist);
 
 					}
-					catch (Exception ex) { }
+					catch (Exception) { }
 					try
 					{
 						//POS数据库升级
 						ExData_Function.ue_maxpos_database_upgrade(sqlpos);
 					}
-					catch (Exception ex) { }
+					catch (Exception) { }
 				}
 				#endregion
 

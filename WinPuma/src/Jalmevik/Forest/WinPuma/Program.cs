@@ -103,7 +103,6 @@ namespace Jalmevik.Forest.WinPuma
 
             string ls_ini = string.Empty;
             List<string> files = null;
-            bool ret = false;
 
 
             if (!xl.@lock)

@@ -54,10 +54,6 @@ namespace  Jalmevik.Forest.Tools.ShopExchange
 		    string	ls_column_a="";
 		    string  ls_where="";
 		    string  ls_where_dw="";
-		    string	ls_provider="";
-		    string	ls_operator="";
-		    string	ls_bill="";
-		    string	ls_bill_a="";
 		    System.Text.StringBuilder sb= new System.Text.StringBuilder();
 			switch (as_name.ToUpper())
 			{	
