@@ -21,7 +21,6 @@ namespace Jalmevik.Forest.WinPuma
 
         private Label label=new Label();
         private Label time=new Label();
-        private AutoResetEvent done = new AutoResetEvent(false);
 
         private event EventHandler<SetStatusEventArgs> SetStatusEvent;
 
