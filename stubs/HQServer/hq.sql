@@ -61,6 +61,9 @@ create table table_lock(
 -- the HQ's sell_data has the KD that ExData_Function's sell_data download reads as the shop's ID
 alter table sell_data add KD varchar(50) not null default '';
 
+-- the HQ numbers its own keymap rows: Mis2Puma's night run (before 7 o'clock) inserts them with no ID
+alter table keymap modify ID varchar(30) not null default (uuid_short());
+
 -- the HQ's commodity and sell_waste_day are wider than the shop's: the columns the ShopExchange merge
 -- (ShopExchange.StartShopExProcess) writes and reads
 alter table commodity modify DEPART char(10) not null default '',
