@@ -53,6 +53,14 @@ namespace WinPuma.Tests
                 db.Conn.Execute("insert into receiver(corpid,code,name,kd) values('100001','1001','张三','1001'),('100002','2001','李四','2001')");
                 var rights = db.Conn.GetSQLJSon(ex.MakeDataSQL("100001", "0101", "0101", "receiver_pur", "2000-01-01 00:00:00", "2030-01-01 00:00:00")) as List<xdic>;
                 Assert.Equal(new[] { "1001" }, rights.Select(row => row.GetString("code")));
+
+                // a shop price with no cost price of its own takes the goods' cost price
+                db.Conn.Execute("insert into sys_depart(corpid,organ,code,grade,nature,kd) values('100001','0101','010101','1','M1','d1')");
+                db.Conn.Execute("insert into commodity(corpid,code,depart,name,sort,costprice,price,kd) values('100001','C1','010101','矿泉水','01',0.80,1.50,'c1')");
+                db.Conn.Execute("insert into sell_data(id,corpid,depart,code,price,kd) values('S1','100001','010101','C1',1.60,'s1')");
+                var goods = db.Conn.GetSQLJSon(ex.MakeDataSQL("100001", "0101", "0101", "commodity", "2000-01-01 00:00:00", "2030-01-01 00:00:00")) as List<xdic>;
+                Assert.Equal(0.80m, goods.Single().GetDecimal("COSTPRICE"));
+                Assert.Equal("CODE", db.Conn.GetString("select upper(column_name) from information_schema.statistics where table_schema=database() and table_name='comm_uncode' and index_name='COMM_UNCODE_CODE'"));
             }
         }
 

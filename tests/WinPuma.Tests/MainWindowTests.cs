@@ -55,6 +55,14 @@ namespace WinPuma.Tests
                 Assert.Equal(new[] { "010101", "010102" }, items.Skip(1).Select(pos => pos.Name));
                 Assert.EndsWith(" -- [0101]示例一店", window.Text);
                 Assert.Contains(window.LogBox.Items.Cast<string>(), line => line.EndsWith("PUMA准备就绪。"));
+
+                // a stopped work ends as aborted
+                var work = new PosBase("TEST", window.PosListBox);
+                work.Start(state => System.Threading.Thread.Sleep(30000), null);
+                System.Threading.Thread.Sleep(500);
+                work.Stop();
+                Samples.Until(() => work.Logs.Count > 0 && work.WorkingProgressValue == 100, 10);
+                Assert.Equal(WorkStatus.Aborted, work.Status);
                 window.Close();
             }
         }
@@ -73,6 +81,13 @@ namespace WinPuma.Tests
                 Assert.True(puma.Conn.ExistsTable("commodity"));
                 Assert.Equal(string.Empty, error);
             }
+
+            // the dialog lets its Puma connection go when it closes
+            var form = new w_recover();
+            form.Show();
+            Assert.True(form.sqlca.IsConnected);
+            form.Close();
+            Assert.False(form.sqlca.IsConnected);
         }
 
         [Fact]

@@ -183,6 +183,8 @@ namespace WinPuma.Tests
         {
             using (var zg = Samples.Hq())
             {
+                // a department with no nature is not one of the kinds kept
+                Assert.True(zg.ExecuteSQL("insert into sys_depart(corpid,organ,code,name,grade,nature,state) values('502276','0101','010102','一店仓库','1','','正常')"), zg.ErrorMessage);
                 var profile = new sys_profile { hc = zg, organ = "0101", organ_code = "0101", receid = "1001" };
                 Assert.Equal(new[] { "010101" }, profile.sys_depart.Select(row => row.GetString("code")));
                 Assert.Equal(new[] { "010101" }, profile.__sys_depart.Select(row => row.GetString("code")));

@@ -124,7 +124,7 @@ and RUNNINGINFO.CORPID='{0}'", corpid, organ, lastdate);
 	COMMODITY.SPEC,
 	COMMODITY.SORT,
 	COMMODITY.UNIT,
-	(case when sell_data.costprice<=0 or sell_data.price is null then COMMODITY.COSTPRICE else sell_data.costprice end) AS COSTPRICE,
+	(case when sell_data.costprice<=0 or sell_data.costprice is null then COMMODITY.COSTPRICE else sell_data.costprice end) AS COSTPRICE,
 	(case when sell_data.price<=0 or sell_data.price is null then COMMODITY.PRICE else sell_data.price end) as PRICE,
 	(case when sell_data.memprice<=0 or sell_data.memprice is null then COMMODITY.MEMPRICE else sell_data.memprice end) as MEMPRICE,
 	(CASE WHEN SELL_DATA.BATCHPRICE<=0 or sell_data.batchprice is null THEN COMMODITY.BATCHPRICE ELSE SELL_DATA.BATCHPRICE END) AS BATCHPRICE,

@@ -411,7 +411,7 @@ namespace Jalmevik.Forest
                                 "\r\n);" +
                                 "\r\nCREATE INDEX COMM_UNCODE_CORPID ON COMM_UNCODE(CORPID);" +
                                 "\r\nCREATE INDEX COMM_UNCODE_UNCODE ON COMM_UNCODE(UNCODE);" +
-                                "\r\nCREATE INDEX COMM_UNCODE_CODE ON COMM_UNCODE(UNCODE);" +
+                                "\r\nCREATE INDEX COMM_UNCODE_CODE ON COMM_UNCODE(CODE);" +
                                 "\r\nCREATE INDEX COMM_UNCODE_MODITIME ON COMM_UNCODE(MODITIME);\r\n";
                     break;
                 #endregion

@@ -73,8 +73,8 @@ namespace Jalmevik.Forest.Tiger
                         string sqltxt = string.Format(@"select * from sys_depart where state='正常'  ", organ, receid);
                         if (!hc.IsConnected) hc.Open();
                             List<xdic> sys_depart = hc.GetSQLJSon(sqltxt) as List<xdic> ;
-                        if(sys_depart.Exists(row => "M1,M2,M4,S2".Contains(row.GetString("nature"))))
-                            p_sys_depart = sys_depart.FindAll(row => "M1,M2,M4,S2".Contains(row.GetString("nature")));
+                        if(sys_depart.Exists(row => "M1,M2,M4,S2".Split(',').Contains(row.GetString("nature"))))
+                            p_sys_depart = sys_depart.FindAll(row => "M1,M2,M4,S2".Split(',').Contains(row.GetString("nature")));
                         else
                             p_sys_depart = sys_depart;
                     }
@@ -169,8 +169,8 @@ namespace Jalmevik.Forest.Tiger
                         string sqltxt = string.Format(@"select * from sys_depart where organ='{0}' and state='正常'  ", sql_escape(organ), receid);
                         if (!hc.IsConnected) hc.Open();
                         List<xdic> sys_depart = hc.GetSQLJSon(sqltxt) as List<xdic> ;
-                        if (sys_depart.Exists(row => "M1,M2,M4,S2".Contains(row.GetString("nature"))))
-                            ____sys_depart = sys_depart.FindAll(row => "M1,M2,M4,S2".Contains(row.GetString("nature")));
+                        if (sys_depart.Exists(row => "M1,M2,M4,S2".Split(',').Contains(row.GetString("nature"))))
+                            ____sys_depart = sys_depart.FindAll(row => "M1,M2,M4,S2".Split(',').Contains(row.GetString("nature")));
                         else
                             ____sys_depart = sys_depart;
                     }

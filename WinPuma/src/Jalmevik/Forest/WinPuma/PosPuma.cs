@@ -500,7 +500,7 @@ namespace Jalmevik.Forest.WinPuma
 				}
 				catch (Exception ex)
 				{
-					g.xerr.save_exception(new Exception(sqlpuma.ConnectionString));
+					g.xerr.save_exception(new Exception(sqlpuma?.ConnectionString));
 					throw new PumaException("无法连接PUMA数据库: " + ex.Message);
 				}
 
@@ -955,15 +955,20 @@ update vip_hmcx set statu=9 where statu=1 and moditime<'{0}';
 			sqlpuma.Open();
 
 			tpv = (int)(tpv * 0.4);
-			//上传数据
-			if (as_type == "" || as_type == "up")
+			try
 			{
-				puma2zg(tpv, sqlpuma, zg, as_items);
+				//上传数据
+				if (as_type == "" || as_type == "up")
+				{
+					puma2zg(tpv, sqlpuma, zg, as_items);
+				}
 			}
-			
-			//关闭Puma数据库
-			sqlpuma.Close();
-			zg.Close();
+			finally
+			{
+				//关闭Puma数据库
+				sqlpuma.Close();
+				zg.Close();
+			}
 			setwpv(1.0);
 		}
 

@@ -182,6 +182,8 @@ namespace Jalmevik.Forest.WinPuma
                             catch (Exception ee)
                             {
                                 Console.WriteLine(ee.ToString());
+                                n_ShopExchange = null;
+                                return;
                             }
                             try
                             {
@@ -191,6 +193,9 @@ namespace Jalmevik.Forest.WinPuma
                             catch (Exception ee)
                             {
                                 Console.WriteLine(ee.ToString());
+                                (n_ShopExchange.hc as SQLDbConnection).Close();
+                                n_ShopExchange = null;
+                                return;
                             }
                         }
                     }
@@ -203,7 +208,8 @@ namespace Jalmevik.Forest.WinPuma
                 {
                     timer?.Change(TimerSencond * 1000, -1);
                 }
-            }), null, 0, -1);
+            }), null, -1, -1);
+            timer.Change(0, -1);
 
 
             try

@@ -47,6 +47,7 @@ namespace Jalmevik.Forest.WinPuma
                     conn.Open("WinPuma.ini", "WusoftServer");
                     sql_Cmd = sql_Cmd.Replace("ifnull(", "isnull(");
                     lxd_PosList = conn.GetSQLJSon(sql_Cmd) as List<xdic>;
+                    conn.Close();
                     break;
             }
 
@@ -241,7 +242,7 @@ namespace Jalmevik.Forest.WinPuma
             catch (ThreadAbortException)
             {
                 Log("执行被中止。");
-                this.Status = WorkStatus.Error;
+                this.Status = WorkStatus.Aborted;
             }
             catch (PumaException e)
             {

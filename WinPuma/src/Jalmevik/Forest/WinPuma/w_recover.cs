@@ -61,6 +61,12 @@ namespace Jalmevik.Forest.WinPuma
             }
         }
 
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            sqlca.Dispose();
+            base.OnFormClosed(e);
+        }
+
         public void Log(string as_text)
         {
             LogBox.Items.Add(DateTime.Now.ToString("HH:mm:ss") + " " + as_text);
