@@ -105,6 +105,8 @@ namespace WinPuma.Tests
                 string sql = shopex.GetShopExchangeSyntax(mis.Conn, "502276", "PROVIDER_PASS", ref last, ref nd, ref pre);
                 Assert.Equal("P002", mis.Conn.GetString(sql));
             }
+            // receipt bills are kept out of the export, as order and picking bills are
+            Assert.Equal(" and 1<>1 ", shopex.GetExchangeWhere(null, "502276", "商品验收单"));
         }
 
         [Fact]

@@ -87,6 +87,7 @@ namespace WinPuma.Tests
                 shopex.bill_treasurer(zg, new xdic("bill_type", "商品调拨单", "id", "0101DB0001", "operator", "1001"));
                 Assert.Empty(shopex.GetBillFromServer(zg, new xdic("bill_type", "未复核调拨单")));
                 Assert.Throws<Exception>(() => shopex.bill_treasurer(zg, new xdic("bill_type", "商品验收单", "id", "0101YS0001")));
+                Assert.Null(shopex.GetExchangeBillInfo(zg, "select * from no_such_fath;\r\nselect * from no_such_chi"));
             }
         }
 
@@ -118,6 +119,12 @@ namespace WinPuma.Tests
                 var own = shopex.GetCommodityList(sc, new xdic("reqData", new xdic("reqBarCode", "000002"),
                     "sql", "select commodity.code from commodity where commodity.code in (select code from comm_barcode)"));
                 Assert.Equal("000002", (xdic_ext.query(own, "reqData.CommodityInfo") as List<xdic>).Single().GetString("code"));
+                var failed = shopex.GetCommodityList(sc, new xdic("reqData", new xdic("reqBarCode", "000002"), "sql", "select commodity.code from commodity where no_such_column=1"));
+                Assert.Null(xdic_ext.query(failed, "reqData.CommodityInfo"));
+                // asked for the sales floor, goods sold on any counter come first
+                sc.Execute("insert into commodity(corpid,code,name,sort,provider,state) values('502276','000000','礼盒','01','P001','正常')");
+                var floor = shopex.GetCommodityList(sc, new xdic("reqData", new xdic("reqBarCode", "#P001"), "depart", "卖场"));
+                Assert.Equal("000001,000002,000000", string.Join(",", (xdic_ext.query(floor, "reqData.CommodityInfo") as List<xdic>).Select(row => row.GetString("code"))));
                 // the platform's goods window
                 var window = shopex.GetPlatformAPIJson(sc, new xdic("window", "commodityinfo", "appname", "fox", "txtInput", "方便"));
                 Assert.Equal("000002", window.Single().GetString("code"));

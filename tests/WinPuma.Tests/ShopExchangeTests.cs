@@ -51,9 +51,9 @@ namespace WinPuma.Tests
             Samples.Load();
             try
             {
-                // the folders that Program's initapp makes
+                // the log folder that Program's initapp makes; a first run, with no temp folder yet
                 Directory.CreateDirectory(Jalmevik.Forest.WinPuma.Program.LogsPath);
-                Directory.CreateDirectory(Jalmevik.Forest.WinPuma.Program.TempPath);
+                if (Directory.Exists(Jalmevik.Forest.WinPuma.Program.TempPath)) Directory.Delete(Jalmevik.Forest.WinPuma.Program.TempPath, true);
                 using (var db = TestDb.Connect(""))
                     db.ExecuteTransaction(@"update mis.commodity set moditime=now()-interval 1 day;
                         update mis.comm_barcode set moditime=now()-interval 1 day;
@@ -80,7 +80,7 @@ namespace WinPuma.Tests
                     Assert.Equal("4", db.GetString("select count(*) from exchange.ms_updown where type='ShopExchange'"));
                 }
                 Assert.Equal(new[] { "商品资料", "商品条码", "商品库存", "收银流水" }, result.Select(row => row.GetString("tbname")));
-                Assert.Contains("开始读取商品资料", File.ReadAllText(shopex.LogFile));
+                Assert.Contains("开始读取商品资料......", File.ReadAllLines(shopex.LogFile));
 
                 using (var db = TestDb.Connect("")) db.Execute("update mis.commodity set name='绿茶(新)' where code='200001'");
                 logs.Clear();
@@ -116,6 +116,11 @@ namespace WinPuma.Tests
                     Assert.Equal("0", db.GetString("select count(*) from db502276.commodity where code like '2%'"));
                     Assert.Equal("1", db.GetString("select count(*) from exchange.table_lock"));
                 }
+
+                // a transfer that fails after taking the lock lets it go
+                using (var db = TestDb.Connect("")) db.ExecuteTransaction("delete from exchange.table_lock; drop table exchange.ms_updown;");
+                shopex.StartShopExProcess(shopex.sqlca, shopex.hc, null);
+                using (var db = TestDb.Connect("")) Assert.Equal("0", db.GetString("select count(*) from exchange.table_lock"));
             }
             finally
             {

@@ -565,6 +565,7 @@ namespace Jalmevik.Forest.Tools.ShopExchange
 
                     Log("开始读取" + as_tbname + "......");
 
+                    if (!System.IO.Directory.Exists(AppInfo.ApplicationPath + "\\temp\\")) System.IO.Directory.CreateDirectory(AppInfo.ApplicationPath + "\\temp\\");
                     System.IO.File.WriteAllText(AppInfo.ApplicationPath+"\\temp\\"+as_tbname + ".sql", ls_shopitem);
 
                     using (System.Data.Common.DbDataReader dr = sqlFrom.GetReader(ls_shopitem))
@@ -783,6 +784,7 @@ delete from db502276.sell_waste_day
             catch(Exception ex)
             {
                 this.Log(ex.Message+"\r\n"+ex.StackTrace);
+                sqlTo?.ExecuteSQLTransaction("delete from table_lock where name='ShopExProcess';");
             }
             finally
             {
@@ -1054,6 +1056,7 @@ delete from db502276.sell_waste_day
                 detail_list = hc.GetSQLJSon(ls_sql) as List<xdic>;
             }
 			
+			if (head_list == null) return null;
 			foreach (xdic rs in head_list)
 			{
 				List<xdic> child_list = detail_list?.FindAll(row => row.GetString("id") == rs.GetString("id"));
@@ -1089,7 +1092,7 @@ delete from db502276.sell_waste_day
                     {
                         using (System.IO.StreamWriter sw = new System.IO.StreamWriter(fs, System.Text.Encoding.UTF8))
                         {
-                            sw.Write(msg);
+                            sw.WriteLine(msg);
                             sw.Flush();
                         }
                     }

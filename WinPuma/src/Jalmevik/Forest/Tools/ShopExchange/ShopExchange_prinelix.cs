@@ -36,7 +36,7 @@ namespace  Jalmevik.Forest.Tools.ShopExchange
     		{
     			case "商品订货单":
     			case "商品拣货单":
-    			case "品验收单":     						                            		
+    			case "商品验收单":     						                            		
     				ls_where=" and 1<>1 ";
     				break;
     		}
@@ -2332,7 +2332,7 @@ order by commodity.code asc",sys_config["organ"]);
 		    		if(num>0) sql=sql.Substring(0,num);
 		    	}
 		    	sql+=" order by ";
-		    	if(organ1!=string.Empty)sql+=string.Format(" (case when exists(select 1 from sell_data where sell_data.code=commodity.code and sell_data.depart='{0}' and sell_data.state not in ('撤柜','禁用') ) then 0 else 1 end), ", organ1);
+		    	if(organ1!=string.Empty)sql+=string.Format(" (case when exists(select 1 from sell_data where sell_data.code=commodity.code and sell_data.depart like '{0}' and sell_data.state not in ('撤柜','禁用') ) then 0 else 1 end), ", organ1);
 		    	sql+=string.Format(@" (case when commodity.code='{0}' then 0 else 1 end),
 											(case when commodity.name='{0}' then 0 else 1 end),
 											(case when commodity.spell='{0}' then 0 else 1 end),
@@ -2344,7 +2344,7 @@ order by commodity.code asc",sys_config["organ"]);
         		
         		sql=Regex.Replace(sql,"from cur_stock where 1<>1 and","from cur_stock where 1=1 " + where + " and",RegexOptions.IgnoreCase);
 			    var rs=conn.GetSQLJSon(sql) as   List<xdic>;
-			    if(rs.Count>1)cmdInfor["ab_choose"]=1;
+			    if(rs?.Count>1)cmdInfor["ab_choose"]=1;
 			    if(rs==null)continue;
 			    if (rs.Count == 1) 
 			    {

@@ -179,7 +179,7 @@ where ifjbdw=0 and dwjl>1", Literal(as_corpid), as_lastdate);
 	0 as dzbz,
 	sh_tld.spbh as remark
 	from spdw sh_tld,spda
-	where datalength(rtrim(sh_tld.sptm))=5 and sh_tld.sptm not like '[^0-9]%' and sh_tld.sptm not like '%.%'
+	where datalength(rtrim(sh_tld.sptm))=5 and sh_tld.sptm not like '%[^0-9]%' and sh_tld.sptm not like '%.%'
 		and sh_tld.spbh=spda.spbh
 ", Literal(as_corpid), as_lastdate);
                     break;
